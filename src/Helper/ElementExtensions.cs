@@ -1,0 +1,166 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Media;
+
+namespace AlnoTra.Helper
+{
+    public static class ElementExtensions
+    {
+        /// <summary>
+        /// Walks upward from the parent, so obj itself is never returned even when it is a T.
+        /// Returns null when obj is not a DependencyObject or no ancestor matches.
+        /// </summary>
+        public static T FindVisualParent<T>(this object obj) where T : FrameworkElement
+        {
+            DependencyObject parent = obj as DependencyObject;
+            while (parent != null)
+            {
+                parent = VisualTreeHelper.GetParent(parent);
+                if (parent is T)
+                {
+                    return parent as T;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Breadth-first search. obj itself is included when it is a T, and results come out
+        /// shallowest first.
+        /// </summary>
+        public static List<T> FindVisualTree<T>(this object obj) where T : FrameworkElement
+        {
+            List<T> list = new List<T>();
+
+            var queue = new Queue<object>();
+            queue.Enqueue(obj);
+            while (queue.Count > 0)
+            {
+                var item = queue.Dequeue();
+                // Items that are not DependencyObjects are skipped, and nothing below them is
+                // searched.
+                if (item is DependencyObject dependencyObj)
+                {
+                    if (item is T)
+                    {
+                        list.Add(item as T);
+                    }
+                    int count = VisualTreeHelper.GetChildrenCount(item as DependencyObject);
+                    for (int i = 0; i < count; ++i)
+                    {
+                        queue.Enqueue(VisualTreeHelper.GetChild(item as DependencyObject, i));
+                    }
+                }
+            }
+
+            return list;
+        }
+
+        /// <summary>
+        /// Returns the first match in breadth-first order, so the shallowest element with that name
+        /// wins. Returns null if none matches.
+        /// </summary>
+        public static T FindVisualTree<T>(this object obj, string name) where T : FrameworkElement
+        {
+            T item = null;
+
+            var queue = new Queue<object>();
+            queue.Enqueue(obj);
+            while (queue.Count > 0)
+            {
+                var value = queue.Dequeue();
+                if (value is DependencyObject dependencyObj)
+                {
+                    if (value is T && ((value as T).Name == name))
+                    {
+                        item = value as T;
+                        break;
+                    }
+                    int count = VisualTreeHelper.GetChildrenCount(value as DependencyObject);
+                    for (int i = 0; i < count; ++i)
+                    {
+                        queue.Enqueue(VisualTreeHelper.GetChild(value as DependencyObject, i));
+                    }
+                }
+            }
+
+            return item;
+        }
+
+        /// <summary>
+        /// Same walk as FindVisualParent, but over the logical tree. obj itself is never returned.
+        /// </summary>
+        public static T FindLogicalParent<T>(this object obj) where T : FrameworkElement
+        {
+            DependencyObject parent = obj as DependencyObject;
+            while (parent != null)
+            {
+                parent = LogicalTreeHelper.GetParent(parent);
+                if (parent is T)
+                {
+                    return parent as T;
+                }
+            }
+
+            return null;
+        }
+
+        public static List<T> FindLogicalTree<T>(this object obj) where T : FrameworkElement
+        {
+            List<T> list = new List<T>();
+
+            var queue = new Queue<object>();
+            queue.Enqueue(obj);
+            while (queue.Count > 0)
+            {
+                var item = queue.Dequeue();
+                // Logical children can be plain content such as strings. This check keeps them out
+                // of the result and stops the walk below them.
+                if (item is DependencyObject dependencyObj)
+                {
+                    if (item is T)
+                    {
+                        list.Add(item as T);
+                    }
+                    foreach (var subItem in LogicalTreeHelper.GetChildren(item as DependencyObject))
+                    {
+                        queue.Enqueue(subItem);
+                    }
+                }
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// Stops at the first match in breadth-first order, so deeper elements with the same name
+        /// are never reached.
+        /// </summary>
+        public static T FindLogicalTree<T>(this object obj, string name) where T : FrameworkElement
+        {
+            T item = null;
+
+            var queue = new Queue<object>();
+            queue.Enqueue(obj);
+            while (queue.Count > 0)
+            {
+                var value = queue.Dequeue();
+                if (value is DependencyObject dependencyObj)
+                {
+                    if (value is T && ((value as T).Name == name))
+                    {
+                        item = value as T;
+                        break;
+                    }
+
+                    foreach (var subItem in LogicalTreeHelper.GetChildren(value as DependencyObject))
+                    {
+                        queue.Enqueue(subItem);
+                    }
+                }
+            }
+
+            return item;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using log4net;
+using AlnoTra.Helper;
+
+namespace AlnoTra.Helpers
+{
+    public class LogHelper
+    {
+        /// <summary>
+        /// Shared by both overloads: plain messages go out at Info, and failures go out at Error
+        /// with the exception attached.
+        /// </summary>
+        public static readonly ILog _loginfo = LogManager.GetLogger(DebugMode.d("Management"));
+        public static void WriteLog(string info)
+        {
+            _loginfo.Info(info);
+        }
+
+        public static void WriteLog(string info, System.Exception ex)
+        {
+            _loginfo.Error(info, ex);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace AlnoTra.Helpers
+{
+	internal class SubProgressHelper
+	{
+		public static bool StartSubProgress(string fn, string productName, string productEnName)
+		{
+			// The prefix is placed before the base directory, so the path becomes "SubProgress"
+			// followed by the full directory, not a file inside it.
+			string text = string.Concat("SubProgress", AppDomain.CurrentDomain.BaseDirectory);
+			LogHelper.WriteLog(string.Concat("productName=", productName));
+			// Files are copied before the path is built, so the helper's data is in place before
+			// launch.
+			CopySPDatHelper.CopySpFile(productEnName);
+			if (!string.IsNullOrEmpty(productName))
+			{
+				text = string.Concat(text, "_", productName, ".exe");
+			}
+			LogHelper.WriteLog(string.Concat("strAppTPath=", text));
+			Process process = new Process();
+			process.StartInfo.FileName = text;
+			process.StartInfo.UseShellExecute = false;
+			process.StartInfo.Arguments = fn;
+			process.StartInfo.CreateNoWindow = false;
+			process.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
+			// Path.GetDirectoryName throws for a null or invalid fn, outside the try, so that
+			// failure reaches the caller.
+			process.StartInfo.WorkingDirectory = Path.GetDirectoryName(fn);
+			bool result;
+			try
+			{
+				if (!process.Start())
+				{
+					LogHelper.WriteLog(string.Concat("StartSubProgress failed:", fn));
+					result = false;
+				}
+				else
+				{
+					result = true;
+				}
+			}
+			catch (Exception ex)
+			{
+				LogHelper.WriteLog("StartSubProgress_AppliterExist", ex);
+				result = false;
+			}
+			return result;
+		}
+	}
+}

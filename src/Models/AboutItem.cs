@@ -1,0 +1,55 @@
+using System.Windows;
+using AlnoTra.Enum;
+using AlnoTra.Helper;
+using Galtanix_ViewFactory;
+using TS.MvvmLight;
+using TS.MvvmLight.Messaging;
+using TS.Linq;
+using CommonRegister.Services;
+
+namespace AlnoTra.Models
+{
+    /// <summary>
+    /// Tool entry that also shows whether the product is installed and which version it has.
+    /// </summary>
+    public class AboutItem : BaseItem
+    {
+        protected bool _isInstall;
+
+        public bool IsInstall
+        {
+            get => _isInstall;
+            set
+            {
+                // Only a real change raises the notification, so setting the same value again does
+                // not refresh bindings.
+                if (_isInstall != value)
+                {
+                    _isInstall = value;
+                    RaisePropertyChanged("IsInstall");
+                }
+            }
+        }
+
+        protected string _isVersion;
+        /// <summary>
+        /// The backing field keeps its own name; the notification must use the property name
+        /// "Versions" for bindings to update.
+        /// </summary>
+        public string Versions
+        {
+            get => _isVersion;
+            set
+            {
+                if (_isVersion!=value)
+                { _isVersion = value;
+                RaisePropertyChanged("Versions");
+                }
+            }
+
+        }
+
+
+
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+using AlnoTra.IO.Model;
+
+namespace AlnoTra.Views
+{
+    /// <summary>
+    /// AIToolBoxsView.xaml 的交互逻辑
+    /// </summary>
+    public partial class AIToolBoxsView : Page
+    {
+
+        /// <summary>
+        /// The page only builds its XAML; it has no code-behind logic.
+        /// </summary>
+        public AIToolBoxsView()
+        {
+            InitializeComponent(); 
+
+        }
+    }
+}

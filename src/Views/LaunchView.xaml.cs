@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace AlnoTra.Views
+{
+    public partial class LaunchView : Window
+    {
+        /// <summary>
+        /// Closes only this launch window; anything done on close is left to other code.
+        /// </summary>
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace AlnoTra.Views
+{
+    /// <summary>
+    /// RecommendView.xaml 的交互逻辑
+    /// </summary>
+    public partial class RecommendView : Page
+    {
+        /// <summary>
+        /// Constructor only builds the visual tree from XAML; content comes through data binding.
+        /// </summary>
+        public RecommendView()
+        {
+            InitializeComponent();
+        }
+    }
+}

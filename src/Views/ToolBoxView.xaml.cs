@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+using TS.MvvmLight.Command;
+using AlnoTra.ViewModels;
+
+namespace AlnoTra.Views
+{
+    public partial class ToolBoxView : Page
+    {
+        /// <summary>
+        /// Only builds the XAML tree; any command handling is done through bound view models.
+        /// </summary>
+        public ToolBoxView()
+        {
+            InitializeComponent();
+        }
+    }
+}
