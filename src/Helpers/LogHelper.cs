@@ -1,6 +1,8 @@
 using log4net;
 using AlnoTra.Helper;
 
+[assembly: log4net.Config.XmlConfigurator]
+
 namespace AlnoTra.Helpers
 {
     public class LogHelper

@@ -87,9 +87,9 @@ namespace AlnoTra.Manager
         }
         public string GetDimension()
         {
-            // This overwrites _userIdentity on every call, so the value depends only on SiteFlag.
+            // This overwrites _userIdentity on every call, so the value depends only on the site.
             // The other fields are never assigned in this class, so they print empty.
-            _userIdentity = SiteHelper.SiteFlag ? "(null)" : "Null";
+            _userIdentity = SiteHelper.SiteFlag == "CN" ? "(null)" : "Null";
             return $"User_Identity:{_userIdentity}/Version:{_version}/OSVersion:{_sysOSVersion}/SYSBit:{_sysOSBit}/SYSLanguage{_sysLanuage}/Site{_site}";
         }
     }

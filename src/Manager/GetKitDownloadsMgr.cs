@@ -46,10 +46,10 @@ namespace AlnoTra.Manager
         protected readonly string _key = "ynFiOt3MlF";
         private string ReGetKitURL(int pid)
         {
-            int site = SiteHelper.SiteFlag ? 2 : 1;
+            int site = SiteHelper.SiteFlag == "CN" ? 2 : 1;
             string url = $"{UrlConfig.REQUEST_CERTIFICATE}?pid={pid}&key={_key}";
             // The signature is computed over the key-bearing URL, while the request sent carries
-            // only pid, sign and site. The site value is 2 when SiteFlag is set, otherwise 1.
+            // only pid, sign and site. The site value is 2 on the CN site, otherwise 1.
             string details = $"{UrlConfig.REQUEST_CERTIFICATE_HEADER}?pid={pid}&sign={Authentication.KitDownloadURLAuthenticate(url)}&site={site}";
             LogHelper.WriteLog($"ReGetKitURL request:{details}");
 

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using AlnoTra.Enum;
 using AlnoTra.Helper;
 using TS.MvvmLight;
-using TS.Linq;
 
 namespace AlnoTra.Models
 {

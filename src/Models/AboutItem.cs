@@ -1,11 +1,7 @@
 using System.Windows;
 using AlnoTra.Enum;
 using AlnoTra.Helper;
-using Galtanix_ViewFactory;
 using TS.MvvmLight;
-using TS.MvvmLight.Messaging;
-using TS.Linq;
-using CommonRegister.Services;
 
 namespace AlnoTra.Models
 {

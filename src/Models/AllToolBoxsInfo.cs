@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using AlnoTra.Enum;
 using AlnoTra.Helper;
 using TS.MvvmLight;
-using TS.Linq;
 
 namespace AlnoTra.Models
 {

@@ -1,10 +1,6 @@
 using AlnoTra.Enum;
 using AlnoTra.Helper;
-using AlnoTra.Services;
-using AlnoTra.Views;
-using CommonRegister.Services;
 using TS.MvvmLight;
-using TS.Linq;
 
 namespace AlnoTra.Models
 {

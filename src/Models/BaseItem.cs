@@ -2,15 +2,7 @@ using System.Collections.Concurrent;
 using System.Windows;
 using AlnoTra.Enum;
 using AlnoTra.Helper;
-using AlnoTra.Interfaces;
-using AlnoTra.Services;
-using Galtanix_ViewFactory;
-using CommonRegister.Activation;
-using CommonRegister.Models.HttpJsons;
-using TS.Common.EmbededPage.Models;
 using TS.MvvmLight;
-using TS.MvvmLight.Messaging;
-using TS.Linq;
 using System.Collections.Generic;
 
 namespace AlnoTra.Models

@@ -1,18 +1,8 @@
 using System.Windows;
 using AlnoTra.Enum;
 using AlnoTra.Helper;
-using AlnoTra.Interfaces;
-using AlnoTra.Services;
-using AlnoTra.Views;
-using Galtanix_ViewFactory;
-using CommonRegister.Activation;
 using CommonRegister.Models.HttpJsons;
-using TS.Common.Command;
-using TS.Common.EmbededPage.Models;
-using TS.Common.EmbededPage.Services;
 using TS.MvvmLight;
-using TS.MvvmLight.Messaging;
-using TS.Linq;
 
 namespace AlnoTra.Models
 {

@@ -1,7 +1,6 @@
 using AlnoTra.Enum;
 using AlnoTra.Models;
 using Newtonsoft.Json;
-using TS.Language;
 
 namespace AlnoTra.Models
 {

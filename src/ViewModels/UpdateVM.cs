@@ -513,7 +513,7 @@ namespace AlnoTra.ViewModels
 
         protected void OnPrepareInstall()
         {
-            string path = Path.Combine(StartupParameterHelper.Instance.UltfontToolkitPath, Values.UpdateJsonNAME);
+            string path = Path.Combine(StartupParameterHelper.Instance.GalvirelToolkitPath, Values.UpdateJsonNAME);
             var products = AlnoTra.Manager.ProductInfoMgr.Instance.RecommendInfos;
             var infos = AssembleInstallData(_downloadInfos, products, _saveFolder);
             string ultJson = JsonConvert.SerializeObject(infos);
@@ -521,10 +521,10 @@ namespace AlnoTra.ViewModels
             Process process = new Process();
             string saveFile =
                 Path.Combine(
-                    Path.Combine(StartupParameterHelper.Instance.UltfontToolkitPath, "ToolkitUpdate"), Values.UpdaterEXE);
+                    Path.Combine(StartupParameterHelper.Instance.GalvirelToolkitPath, "ToolkitUpdate"), Values.UpdaterEXE);
             FileHelper.CopyFile(Path.Combine(AppPathHelper.Instance.Path(), Values.UpdaterEXE), saveFile);
             string args = (string)Local.Strings.GetThirdParty("_73") +
-                          $"{StartupParameterHelper.Instance.UltfontToolkitPath}{Values.CurCMD}"
+                          $"{StartupParameterHelper.Instance.GalvirelToolkitPath}{Values.CurCMD}"
                           + (string)Local.Strings.GetThirdParty("_72") +
                           $"{StartupParameterHelper.Instance.ConfigPath}{Values.ParamSplit}" + System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
 
