@@ -54,6 +54,15 @@ namespace AlnoTra.Helpers
         }
 
         /// <summary>
+        /// The value of the key, or defaultValue when the key is missing or empty.
+        /// </summary>
+        public static string GetAppConfig(string strKey, string defaultValue)
+        {
+            string value = GetAppConfig(strKey);
+            return string.IsNullOrEmpty(value) ? defaultValue : value;
+        }
+
+        /// <summary>
         /// Add or update app.config item
         /// </summary>
         /// <param name="newKey"></param>

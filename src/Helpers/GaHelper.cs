@@ -296,7 +296,7 @@ namespace AlnoTra.Helpers
                         }
                         InstallCount++;
                     }
-                    bool isLogin = RegisterManager.IsLogin;
+                    bool isLogin = CommonRegister.Manager.DataManager.GetInstance().IsLogin;
 
                     GAManager.Instance.SendGAReportAsyn(GAction.MyToolNum, InstallCount.ToString());
                     if (isLogin)

@@ -80,6 +80,52 @@ namespace AlnoTra.Helpers
         }
 
         /// <summary>
+        /// The length the server reports for the file (HEAD request); 0 when it cannot be had.
+        /// </summary>
+        public static long GetRemoteFileSize(string url)
+        {
+            try
+            {
+                using (HttpClient httpClient = new HttpClient())
+                using (var request = new HttpRequestMessage(HttpMethod.Head, url))
+                {
+                    httpClient.Timeout = new TimeSpan(0, 0, 30);
+                    var response = httpClient.SendAsync(request).Result;
+                    if (!response.IsSuccessStatusCode)
+                        return 0;
+                    return response.Content.Headers.ContentLength ?? 0;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog("GetRemoteFileSize failed: " + url, ex);
+                return 0;
+            }
+        }
+
+        /// <summary>
+        /// Downloads the file to destination; false, with no file left, when it fails.
+        /// </summary>
+        public static bool DownloadFile(string url, string destination)
+        {
+            try
+            {
+                using (var webClient = new WebClient())
+                {
+                    webClient.DownloadFile(url, destination);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog("DownloadFile failed: " + url, ex);
+                if (System.IO.File.Exists(destination))
+                    System.IO.File.Delete(destination);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// strJson is accepted only so this overload matches the request delegate used by
         /// Get&lt;T&gt;; it is never sent.
         /// </summary>

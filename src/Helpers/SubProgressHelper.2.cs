@@ -8,9 +8,8 @@ namespace AlnoTra.Helpers
 	{
 		public static bool StartSubProgress(string fn, string productName, string productEnName)
 		{
-			// The prefix is placed before the base directory, so the path becomes "SubProgress"
-			// followed by the full directory, not a file inside it.
-			string text = string.Concat("SubProgress", AppDomain.CurrentDomain.BaseDirectory);
+			// The launch helper sits in the base directory.
+			string text = string.Concat(AppDomain.CurrentDomain.BaseDirectory, "SubProgress");
 			LogHelper.WriteLog(string.Concat("productName=", productName));
 			// Files are copied before the path is built, so the helper's data is in place before
 			// launch.

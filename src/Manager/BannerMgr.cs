@@ -154,9 +154,9 @@ namespace AlnoTra.Manager
             ts = (ulong)span.TotalMilliseconds;
 
             // The hash of pid, timestamp and a fixed suffix goes in the query as t, alongside ts.
-            string md5 = CryptologyHelper.ComputeMD5Hash($"{pid}_{ts}_Talveno");
+            string md5 = HashHelper.GetHash($"{pid}_{ts}_Talveno");
 
-            string bn = $"https://galtanix.com/web/api/web/version/generalBanner2?id={pid}&ts={ts}&t={md5}";
+            string bn = $"{ConfigHelper.GetAppConfig("BannerURL", "https://galtanix.com/web/api/web/version/generalBanner2")}?id={pid}&ts={ts}&t={md5}";
 
             LogHelper.WriteLog("Init banner resource:" + bn);
 

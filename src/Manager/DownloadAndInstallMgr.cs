@@ -66,6 +66,28 @@ namespace AlnoTra.Manager
 
         }
 
+        /// <summary>
+        /// Downloads the item's package into its save path (the cache folder when none is set);
+        /// the handlers below take it on to the install.
+        /// </summary>
+        public void StartDownload(BaseItem item)
+        {
+            DownloadManager downloadMgr = new DownloadManager();
+            downloadMgr.DownloadStaredEvent += OnDownloadStartedEventHandle;
+            downloadMgr.DownloadProgressEvent += OnDownloadProgressChangedEventHandle;
+            downloadMgr.DownloadCompletedEvent += OnDownloadCompletedEventHandle;
+            downloadMgr.DownloadCancelledEvent += OnDownloadCancelledEventHandle;
+            _downloadObjs[downloadMgr] = item;
+
+            DownloadingInfo downloadingInfo = item.DownloadInfo;
+            if (string.IsNullOrEmpty(downloadingInfo.SavePath))
+            {
+                downloadingInfo.SavePath = ComputerHelper.GetCacheDirPath();
+            }
+            downloadingInfo.DownloadProgress = 0;
+            downloadMgr.StartDownload(downloadingInfo.SavePath, item.ProductInfo.Download);
+        }
+
         #region downloadMgr event handle
 
         void OnDownloadStartedEventHandle(object obj, EventArgs args)

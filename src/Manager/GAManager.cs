@@ -3,7 +3,6 @@ using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
 using TSMonitor.GoogleAnalytics.BusinessLayer;
-using TSMonitor.GoogleAnalytics.BusinessLayer.Models;
 using AlnoTra.Configs;
 using AlnoTra.Enum;
 using AlnoTra.Helpers;

@@ -50,7 +50,7 @@ namespace AlnoTra.Manager
             string url = $"{UrlConfig.REQUEST_CERTIFICATE}?pid={pid}&key={_key}";
             // The signature is computed over the key-bearing URL, while the request sent carries
             // only pid, sign and site. The site value is 2 on the CN site, otherwise 1.
-            string details = $"{UrlConfig.REQUEST_CERTIFICATE_HEADER}?pid={pid}&sign={Authentication.KitDownloadURLAuthenticate(url)}&site={site}";
+            string details = $"{UrlConfig.REQUEST_CERTIFICATE_HEADER}?pid={pid}&sign={HashHelper.GetHash(url)}&site={site}";
             LogHelper.WriteLog($"ReGetKitURL request:{details}");
 
             // The second argument is passed as 15.

@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 
 using AlnoTra.Models;
-using AlnoTra.Support;
-using AlnoTra.ViewModels;
 
 namespace AlnoTra.Manager
 {
@@ -140,7 +138,7 @@ namespace AlnoTra.Manager
                             if (line != null && line.Contains("NetExe="))
                             {
                                 string tempExe = line.Substring(0, line.IndexOf("NetExe=")).Trim();
-                                string netFile = line.Substring(line.IndexOf("NetExe=") + 1).Trim();
+                                string netFile = line.Substring(line.IndexOf("NetExe=") + "NetExe=".Length).Trim();
                                 if (tempExe.EndsWith(".Exe", StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     netExe = netFile; break;

@@ -21,7 +21,7 @@ namespace AlnoTra.Manager
         public static ProductInfoMgr Instance { get => _instance; }
         private readonly log4net.ILog _logger = log4net.LogManager.GetLogger("ProductInfoMgr");
         private readonly string _defaultJson = AppDomain.CurrentDomain.BaseDirectory + "\\default.1475808.dat";
-        private readonly string _jsonURL = "https://update.toolkit-vendor.example/toolkit/recommend_info.dat";
+        private readonly string _jsonURL = ConfigHelper.GetAppConfig("RecommendInfoURL", "https://update.toolkit-vendor.example/toolkit/recommend_info.dat");
         private readonly string _localJson = AppDomain.CurrentDomain.BaseDirectory + "\\.1475808.dat";
 
         protected ProductInfoMgr()
@@ -38,14 +38,14 @@ namespace AlnoTra.Manager
             // touching UI must marshal themselves.
             Task.Factory.StartNew(() =>
             {
-                long serverLen = HttpHelper.GetRemoteFileLength(_jsonURL);
+                long serverLen = HttpClientHelper.GetRemoteFileSize(_jsonURL);
 
                 // A length of zero is treated as not yet reachable, so this loop retries once a
                 // second with no upper bound and the task never finishes while it stays zero.
                 while (0 == serverLen)
                 {
                     System.Threading.Thread.Sleep(1000);
-                    serverLen = HttpHelper.GetRemoteFileLength(_jsonURL);
+                    serverLen = HttpClientHelper.GetRemoteFileSize(_jsonURL);
                 }
 
                 if (File.Exists(_localJson))
@@ -62,7 +62,7 @@ namespace AlnoTra.Manager
                 }
 
                 string zipFile = _localJson + ".zip";
-                success = HttpHelper.DownloadFile(_jsonURL, zipFile);
+                success = HttpClientHelper.DownloadFile(_jsonURL, zipFile);
 
                 if (!success)
                 {

@@ -1,3 +1,4 @@
+using CommonRegister.Manager;
 using CommonRegister.Models.HttpJsons;
 using log4net;
 using Newtonsoft.Json;
@@ -59,7 +60,7 @@ namespace AlnoTra.Manager
         public void Init()
         {
             // Nothing loads while signed out, so the list stays empty.
-            if (!Serializer.IsLogin) return;
+            if (!DataManager.GetInstance().IsLogin) return;
 
             bool loaded = false;
             if (System.IO.File.Exists(_localJson))
@@ -84,8 +85,8 @@ namespace AlnoTra.Manager
         public event EventHandler RefreshPermissionDoned;
         public bool RefreshPermission()
         {
-            var loginInfo = Serializer.LogonResponseData;
-            var accountPermissions = Serializer.GetAccountPermissions(loginInfo?.Token);
+            var loginInfo = DataManager.GetInstance().LogonResponseData;
+            var accountPermissions = DataManager.GetInstance().GetAccountPermissions(loginInfo?.Token);
 
             var permissions = accountPermissions?.ProductPermision;
             // False when there is no login data, no account data or no permission list; the cached

@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Diagnostics;
 using System.Reflection;
+using CommonRegister.Activation;
 
 namespace AlnoTra.Manager
 {
@@ -155,7 +156,7 @@ namespace AlnoTra.Manager
 
             string sign = HashHelper.GetHash("SIGN_PREFIX" + userType + "SIGN_SEPARATOR" + _key);
 
-            return string.Format("https://update.example/{0}/{1}/{2}/{3}", userType, state, pid, sign);
+            return string.Format(ConfigHelper.GetAppConfig("UpdateURL", "https://update.example") + "/{0}/{1}/{2}/{3}", userType, state, pid, sign);
         }
     }
 

@@ -1,0 +1,23 @@
+using System.IO;
+
+namespace AlnoTra.Helpers
+{
+    internal static class FileHelper
+    {
+        /// <summary>
+        /// Recursive copy that overwrites files of the same name; files only in target stay.
+        /// </summary>
+        internal static void CopyDirectory(string source, string target)
+        {
+            Directory.CreateDirectory(target);
+            foreach (string file in Directory.GetFiles(source))
+            {
+                File.Copy(file, Path.Combine(target, Path.GetFileName(file)), true);
+            }
+            foreach (string sub in Directory.GetDirectories(source))
+            {
+                CopyDirectory(sub, Path.Combine(target, Path.GetFileName(sub)));
+            }
+        }
+    }
+}
