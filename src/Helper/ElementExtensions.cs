@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Windows.Controls;
+using System.Windows.Threading;
 using System.Windows;
 using System.Windows.Media;
 
@@ -161,6 +164,34 @@ namespace AlnoTra.Helper
             }
 
             return item;
+        }
+    
+        /// <summary>
+        /// Heights of the items of the lists inside the scroll viewer, top to bottom.
+        /// </summary>
+        public static List<double> GetItemsControlHeight(this ScrollViewer scrollViewer)
+        {
+            return AlnoTra.Helpers.GetItemsControlHeightHelper.GetItemsControlHeight(scrollViewer);
+        }
+
+        /// <summary>
+        /// Scrolls to the offset in small steps over a quarter of a second.
+        /// </summary>
+        public static void AnimatedScrollToVerticalOffset(this ScrollViewer scrollViewer, double offset)
+        {
+            double from = scrollViewer.VerticalOffset;
+            int step = 0;
+            const int steps = 10;
+            var timer = new DispatcherTimer(DispatcherPriority.Render, scrollViewer.Dispatcher) { Interval = TimeSpan.FromMilliseconds(25) };
+            timer.Tick += (s, e) =>
+            {
+                step++;
+                double progress = 1 - Math.Pow(1 - (double)step / steps, 2);
+                scrollViewer.ScrollToVerticalOffset(from + (offset - from) * progress);
+                if (step >= steps)
+                    timer.Stop();
+            };
+            timer.Start();
         }
     }
 }

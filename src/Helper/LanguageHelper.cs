@@ -6,6 +6,7 @@ using log4net;
 using TS.Language;
 using TS.MvvmLight;
 using AlnoTra.Helpers;
+using AlnoTra.Models;
 
 namespace AlnoTra.Helper
 {
@@ -65,6 +66,25 @@ namespace AlnoTra.Helper
                     }
                 }
                 return _instance;
+            }
+        }
+
+        private LanguageHelper()
+        {
+            // Removing before adding keeps this handler subscribed exactly once.
+            LanguageManager.Instance.LanguageChanged -= OnLanguageChangedEvent;
+            LanguageManager.Instance.LanguageChanged += OnLanguageChangedEvent;
+        }
+
+        /// <summary>
+        /// The current language as a menu item; null before Init.
+        /// </summary>
+        public LanguageItem CurrentLanguage
+        {
+            get
+            {
+                LanguageItemInfo info = LanguageManager.Instance.CurrentLanguageInfo;
+                return info == null ? null : new LanguageItem { Info = info, IsCurrtLang = true };
             }
         }
 
@@ -144,7 +164,8 @@ namespace AlnoTra.Helper
             {
                 // IsArab is recomputed on every change, so switching away from ar-SA clears it.
                 IsArab = string.Equals(LanguageManager.Instance.CurrentLanguage, "ar-SA", StringComparison.OrdinalIgnoreCase);
-                LogHelper.Instance.Info(e.PreviousLanguage.LanguageCode);
+                FontFamily = ChangeFontFamily();
+                LogHelper.WriteLog(e.PreviousLanguage.LanguageCode);
             }
             catch (Exception ex)
             {

@@ -15,7 +15,7 @@ namespace AlnoTra.Manager
 
             // Only "ar-SA", compared case-insensitively, gets right-to-left; every other language
             // code is set back to left-to-right.
-            if (!String.Equals(SettingMgr.Instance.LanguageCode, "ar-SA", StringComparison.OrdinalIgnoreCase))
+            if (!String.Equals(TS.Language.LanguageManager.Instance.CurrentLanguage, "ar-SA", StringComparison.OrdinalIgnoreCase))
             {
                 dialog.FlowDirection = FlowDirection.LeftToRight;
             }
