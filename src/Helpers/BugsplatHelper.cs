@@ -9,7 +9,7 @@ using System.Windows.Threading;
 using BugSplat;
 using AlnoTra.Dialogs;
 using AlnoTra.Resources;
-using AlnoTra.Resources.Language;
+using TS.Language;
 
 namespace AlnoTra.Helpers
 {

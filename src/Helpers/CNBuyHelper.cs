@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Media.Imaging;
 using TS.Monitor.Infrastructure;
-using AlnoTra.Events;
 using AlnoTra.Helper;
 using AlnoTra.Manager;
 using TSEmbeddedPurchase.Singleton;

@@ -9,10 +9,10 @@ using CommonRegister.Helpers;
 using CommonRegister.Models;
 using DllWrapper.Register;
 using TSCommon;
+using TS.Language;
 using AlnoTra.Dialogs;
 using AlnoTra.Helpers;
 using AlnoTra.Manager;
-using AlnoTra.ViewModels;
 
 namespace AlnoTra.Helpers
 {
@@ -20,7 +20,7 @@ namespace AlnoTra.Helpers
     {
         public static void Init()
         {
-            new Logger("ComRegisterHelper", false);
+            new Logger();
             ProductInfo toolkit = new ProductInfo();
             toolkit.SetValue("Android Toolkit",System.Reflection.Assembly.GetExecutingAssembly());
             toolkit.SetValue("Android_toolkit_setup_", System.Reflection.Assembly.GetExecutingAssembly());

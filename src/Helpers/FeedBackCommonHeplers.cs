@@ -1,11 +1,12 @@
 using AlnoTra.Manager;
 using AlnoTra.TempData;
+using TS.Embedded.Purchase;
 
 namespace AlnoTra.Helpers
 {
     public class FeedBackCommonHeplers
     {
-        private static string _logPath;
+        private static string _logPath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Logs");
 
         /// <summary>
         /// Registers the log path provider once, when this type is first touched.

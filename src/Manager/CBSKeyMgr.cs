@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows;
 
 using AlnoTra.Models;
-using AlnoTra.ViewModel;
 using TSCommon;
 
 namespace AlnoTra.Manager

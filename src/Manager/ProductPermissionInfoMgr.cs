@@ -103,6 +103,7 @@ namespace AlnoTra.Manager
             ProductPermissionInfos = temp;
             // Cache is written before listeners are notified; a write failure throws and the event
             // is not raised, though the in-memory list is already replaced.
+            Directory.CreateDirectory(Path.GetDirectoryName(_localJson));
             System.IO.File.WriteAllText(_localJson, Newtonsoft.Json.JsonConvert.SerializeObject(ProductPermissionInfos), Encoding.UTF8);
 
             if (RefreshPermissionDoned != null)

@@ -1,8 +1,6 @@
-using CommonRegister.Services;
 using System;
 using TSEmbeddedPurchase.Services;
 using AlnoTra.Helpers;
-using AlnoTra.Windows;
 
 namespace AlnoTra.Manager
 {
@@ -60,7 +58,7 @@ namespace AlnoTra.Manager
             }
             catch (Exception ex)
             {
-                LogHelper.WriteLog("Manager.RgisterManager.IEmailAndCodeRegister()", $@"IsEmailAndCodeRegister Exception:{ex.ToString()}");
+                LogHelper.WriteLog("Manager.RgisterManager.IEmailAndCodeRegister()", ex);
             }
             return false;
         }

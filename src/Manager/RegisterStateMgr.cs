@@ -1,20 +1,13 @@
+using AlnoTra.Helper;
 using AlnoTra.Helpers;
 using AlnoTra.Enum;
 using System;
 using AlnoTra.Models;
-using AlnoTra.Resources.MultiLanguage;
 using log4net;
-using System.Windows;
-using AlnoTra.Constants;
 using CommonRegister.Models.HttpJsons;
-using AlnoTra.Network;
-using AlnoTra.UserControls;
-using AlnoTra.CustomLogView.Common.Helper;
-using Microsoft.Win32;
 using ToolkitSupport.IPC;
 using ToolkitSupport.Message;
 using Newtonsoft.Json;
-using System.Windows.Controls;
 
 namespace AlnoTra.Manager
 {
@@ -42,7 +35,7 @@ namespace AlnoTra.Manager
 
         public void Init()
         {
-            _server.Open(LanguageMgr.GetLanguageByKey("Str_ServiceChannelOpen"));
+            _server.Open(LanguageHelper.GetString("Str_ServiceChannelOpen"));
             _server.OnReceiveData += OnReceiveData;
         }
 
@@ -100,7 +93,7 @@ namespace AlnoTra.Manager
                 string account;
                 // The stored licence is updated only when both values could be read, otherwise it
                 // stays as it was.
-                if (mgr.ReadRegisterInfo(out serialNo, out account))
+                if (mgr.ReadRegisterInfo(out account, out serialNo))
                 {
                     MultiRegisterInfoMgr.UpdateRegisterInfo(serialNo, account);
                 }

@@ -1,6 +1,4 @@
 using System;
-using TSMonitorCLR.Core;
-using AlnoTra.Globals;
 using AlnoTra.Helpers;
 
 namespace AlnoTra.Manager
@@ -33,6 +31,34 @@ namespace AlnoTra.Manager
             }
          
             return false;
+        }
+
+        /// <summary>
+        /// Writes nothing unless both account and code are non-empty.
+        /// </summary>
+        public  void WriteLogonInfoToRegedit(string account, string code)
+        {
+            if (String.IsNullOrEmpty(account)) return;
+            if (string.IsNullOrEmpty(code))
+                return;
+
+            int keyName = 6086;
+            // The subkey number is chosen from the SoftCode setting, compared case-insensitively.
+            if (string.Equals(ConfigHelper.GetAppConfig("SoftCode"), "SOFT_CODE_PLACEHOLDER", StringComparison.InvariantCultureIgnoreCase))
+            {
+                keyName = 6077;
+            }
+
+                string subKeyName = @"SOFTWARE\" + keyName + ".exe";
+
+                Microsoft.Win32.RegistryKey currentUser = MyLocalMachine;
+
+                // Creates the key if missing; writing under the local machine hive usually needs
+                // administrator rights.
+                Microsoft.Win32.RegistryKey logonInfoKey = currentUser.CreateSubKey(subKeyName);
+                logonInfoKey.SetValue("UID", account);
+                logonInfoKey.SetValue("registrationcode", code);
+                logonInfoKey.Close();
         }
 
         private static Microsoft.Win32.RegistryKey MyLocalMachine

@@ -5,6 +5,9 @@ namespace CommonRegister.Activation
     public static class KernelReg
     {
         public static bool IsRegisted() => false;
+
+        /// <summary>Registers with an e-mail and licence code; no code is accepted here.</summary>
+        public static bool Register(string email, string code) => false;
     }
 
     public enum UserType

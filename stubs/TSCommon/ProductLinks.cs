@@ -52,3 +52,53 @@ namespace TSCommon
         }
     }
 }
+
+namespace TSCommon
+{
+    using System.Diagnostics;
+
+    /// <summary>Opens the launcher's links in the browser.</summary>
+    public class ProductLinkManager
+    {
+        public static ProductLinkManager Instance { get; } = new ProductLinkManager();
+
+        /// <summary>Opens the launcher's page of the given kind, or the url when one is given.</summary>
+        public void OpenLink(ProductLinkType linkType, string url)
+        {
+            Open(string.IsNullOrEmpty(url) ? ProductUtility.GetProductLink(Product.CUEFONE_WIN, linkType, ClientSource.Embedded) : url);
+        }
+
+        public static void Open(string url)
+        {
+            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+        }
+    }
+}
+
+namespace TSCommon.Singleton
+{
+    /// <summary>Which product this program is.</summary>
+    public class SingleInfoProvider
+    {
+        private static readonly SingleInfoProvider _instance = new SingleInfoProvider();
+
+        public static SingleInfoProvider GetInstance() => _instance;
+
+        public int GetCurrentProductID() => (int)Product.CUEFONE_WIN;
+    }
+}
+
+namespace TSCommon
+{
+    using System.IO;
+    using System.Reflection;
+
+    public static class TSUtility
+    {
+        /// <summary>The assembly's embedded resource at the path, e.g. "Resource/buykey.config".</summary>
+        public static Stream GetResoureStream(Assembly assembly, string path)
+        {
+            return assembly.GetManifestResourceStream(assembly.GetName().Name + "." + path.Replace('/', '.').Replace('\\', '.'));
+        }
+    }
+}

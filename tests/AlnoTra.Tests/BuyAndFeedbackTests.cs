@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using AlnoTra.Helpers;
+using AlnoTra.Manager;
+using Xunit;
+
+namespace AlnoTra.Tests
+{
+    public class BuyAndFeedbackTests
+    {
+        [Fact]
+        public void Buykey_ComesFromTheEmbeddedConfig()
+        {
+            Assert.Equal("https://www.toolkit-vendor.example/buy/6089?again=1", CBSKeyMgr.Instance.Buykey(6089));
+            Assert.Equal(string.Empty, CBSKeyMgr.Instance.Buykey(4242));
+        }
+
+        [Fact]
+        public void FeedbackLogPath_CollectsTheToolsLogsIntoTheLogFolder()
+        {
+            string tool = "AlnoTraTestTool-" + Guid.NewGuid().ToString("N");
+            string toolLogs = Path.Combine(AlnoTra.Manager.SubProcessMgr.GetToolKitRootPath(), tool, "Logs");
+            Directory.CreateDirectory(toolLogs);
+            File.WriteAllText(Path.Combine(toolLogs, "tool.log"), "tool log");
+            try
+            {
+                FeedBackCommonHeplers.FeedBackInitTheme();
+                string logPath = FeedbackCommon.Helpers.CommonAction.GetLogPath();
+
+                Assert.Equal(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs"), logPath);
+                Assert.Equal("tool log", File.ReadAllText(Path.Combine(logPath, tool, "tool.log")));
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(toolLogs), true);
+            }
+        }
+    }
+}
