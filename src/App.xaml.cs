@@ -7,6 +7,8 @@ using AlnoTra.Helpers;
 using AlnoTra.Manager;
 using AlnoTra.ViewModels;
 using AlnoTra.Views;
+using CommonRegister;
+using TSMonitorCLR;
 
 namespace AlnoTra
 {
@@ -15,6 +17,8 @@ namespace AlnoTra
     /// </summary>
     public partial class App : Application
     {
+        internal static readonly System.Reflection.AssemblyName assemblyName = System.Reflection.Assembly.GetExecutingAssembly().GetName();
+
         private Mutex _singleMutex;
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -103,11 +107,11 @@ namespace AlnoTra
             GAManager.Instance.SendGAReportAsyn(GAction.SysOS, ComputerHelper.GetOSVersionAndBit());
             GAManager.Instance.SendGAReportAsyn(GAction.SysLanguage, ComputerHelper.GetOSLanguage());
             LogHelper.WriteLog("launch window is show.");
-            DashboardWindow m = new DashboardWindow();
+            LaunchView m = new LaunchView();
             (this.Resources["Locator"] as ViewModelLocator).Launch.LaunchWindow = m;
             if (ProductBoughtHelper.IsBoughtOldVer())
             {
-                MessageDialog.ShowDialog(IO.Swagger.Resources.STR_IOS_PAST_VERSION_UPGRADE, IO.Swagger.Resources.STR_COMMON_TITLE_ALERT, @"pack://application:,,,/" + ThunderSoft.Developer.BitmapSourceHelper.GetAssemblyName(this) + ";component/Resource/alert.ico");
+                MessageDialog.ShowDialog(IO.Swagger.Resources.STR_IOS_PAST_VERSION_UPGRADE, IO.Swagger.Resources.STR_COMMON_TITLE_ALERT, string.Empty, new System.Windows.Media.Imaging.BitmapImage(new Uri(@"pack://application:,,,/" + ThunderSoft.Developer.BitmapSourceHelper.GetAssemblyName(this) + ";component/Resource/alert.ico")));
             }
             else
             {

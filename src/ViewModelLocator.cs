@@ -1,13 +1,9 @@
 using System;
 using CommonRegister.ViewModels;
-using FeedbackCommon.ViewModels;
-using GalaSoft.MvvmLight;
 using TS.Common.Downloader.ViewModels;
-using TS.Embedded.Purchase.ViewModels;
-using TS.Language.LanguageUpdater.ViewModels;
 using TS.MvvmLight;
 using TS.MvvmLight.Views;
-using TSMonitorCLR.ViewModels;
+using AlnoTra.Enum;
 using AlnoTra.Models;
 using AlnoTra.ViewModels;
 
@@ -68,16 +64,15 @@ namespace AlnoTra
             NavigationService<PageToken> nav = ViewModelBase.IocContainer.GetInstance<NavigationService<PageToken>>();
 
             //configure navigation of each viewModel
-            nav.Configure(PageToken.Launch, new Uri("/Views/LaunchWindow.xaml", UriKind.Relative));
-            nav.Configure(PageToken.Recommend, new Uri("/Views/RecommendProductWindow.xaml", UriKind.Relative));
-            nav.Configure(PageToken.ToolBoxs, new Uri("/Views/ToolBoxWindow.xaml", UriKind.Relative));
-            nav.Configure(PageToken.AllToolBoxs, new Uri("/Views/AllToolBoxWindow.xaml", UriKind.Relative));
-            nav.Configure(PageToken.AIToolBoxs, new Uri("/Views/AIToolBoxsWindow.xaml", UriKind.Relative));
-            // These three views resolve under /ToolKitApp/Views, while the pages above resolve
-            // under /Views.
-            nav.Configure(PageToken.Update, new Uri("/ToolKitApp/Views/UpdateWindow.xaml", UriKind.Relative));
-            nav.Configure(PageToken.About, new Uri("/ToolKitApp/Views/AboutWindow.xaml", UriKind.Relative));
-            nav.Configure(PageToken.AccountCenter, new Uri("/ToolKitApp/Views/AccountCenterWindow.xaml", UriKind.Relative));
+            nav.Configure(PageToken.Launch, new Uri("/Views/LaunchView.xaml", UriKind.Relative));
+            nav.Configure(PageToken.Recommend, new Uri("/Views/RecommendView.xaml", UriKind.Relative));
+            nav.Configure(PageToken.ToolBoxs, new Uri("/Views/ToolBoxView.xaml", UriKind.Relative));
+            nav.Configure(PageToken.AllToolBoxs, new Uri("/Views/AllToolBoxsView.xaml", UriKind.Relative));
+            nav.Configure(PageToken.AIToolBoxs, new Uri("/Views/AIToolBoxsView.xaml", UriKind.Relative));
+            // The dialogs resolve under /Dialogs, while the pages above resolve under /Views.
+            nav.Configure(PageToken.Update, new Uri("/Dialogs/UpdateDialog.xaml", UriKind.Relative));
+            nav.Configure(PageToken.About, new Uri("/Dialogs/AboutDialog.xaml", UriKind.Relative));
+            nav.Configure(PageToken.AccountCenter, new Uri("/Dialogs/AccountCenterDialog.xaml", UriKind.Relative));
         }
 
         /// <summary>

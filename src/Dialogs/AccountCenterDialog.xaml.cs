@@ -8,11 +8,15 @@ namespace AlnoTra.Dialogs
     public partial class AccountCenterDialog : Window
     {
         /// <summary>
-        /// Window whose layout holds no controls yet.
+        /// The account's e-mail and licence code and the state of each product.
         /// </summary>
         public AccountCenterDialog()
         {
             InitializeComponent();
+            var vm = (AlnoTra.ViewModels.AccountCenterVM)DataContext;
+            Loaded += (s, e) => vm.ExecuteWindowLoaded.Execute(null);
+            Unloaded += (s, e) => vm.ExecuteWindowUnloaded.Execute(null);
+            Closing += (s, e) => vm.ExecuteWindowClosing.Execute(e);
         }
     }
 }

@@ -10,11 +10,15 @@ namespace AlnoTra.Dialogs
     public partial class UpdateDialog : Window
     {
         /// <summary>
-        /// Window whose layout holds no controls yet, with no update logic.
+        /// The update list, the download and the install, by the updater's state.
         /// </summary>
         public UpdateDialog()
         {
             InitializeComponent();
+            var vm = (AlnoTra.ViewModels.UpdateVM)DataContext;
+            Loaded += (s, e) => vm.ExecuteWindowLoaded.Execute(null);
+            Unloaded += (s, e) => vm.ExecuteWindowUnloaded.Execute(null);
+            Closing += (s, e) => vm.ExecuteWindowClosing.Execute(e);
         }
     }
 }

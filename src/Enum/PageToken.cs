@@ -6,9 +6,9 @@ namespace AlnoTra.Enum
     /// </summary>
     public enum PageToken
     {
-        Launch,
         Recommend,
         Home = Recommend,
+        Launch,
         ToolBoxs,
         AllToolBoxs,
         AllToolBox = AllToolBoxs,

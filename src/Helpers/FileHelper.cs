@@ -5,6 +5,15 @@ namespace AlnoTra.Helpers
     internal static class FileHelper
     {
         /// <summary>
+        /// Copies the file, creating the target's folder and replacing a file already there.
+        /// </summary>
+        internal static void CopyFile(string source, string target)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(target)));
+            File.Copy(source, target, true);
+        }
+
+        /// <summary>
         /// Recursive copy that overwrites files of the same name; files only in target stay.
         /// </summary>
         internal static void CopyDirectory(string source, string target)

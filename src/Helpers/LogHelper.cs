@@ -12,6 +12,16 @@ namespace AlnoTra.Helpers
         /// with the exception attached.
         /// </summary>
         public static readonly ILog _loginfo = LogManager.GetLogger(DebugMode.d("Management"));
+        /// <summary>
+        /// The folder the update packages are downloaded into, created on first use.
+        /// </summary>
+        public static string GetLogUpdateFileFolder()
+        {
+            string path = System.IO.Path.Combine(ComputerHelper.GetCacheDirPath(), "Update");
+            System.IO.Directory.CreateDirectory(path);
+            return path;
+        }
+
         public static void WriteLog(string info)
         {
             _loginfo.Info(info);

@@ -56,6 +56,18 @@ namespace AlnoTra.Helpers
         /// </summary>
         internal bool IsUpdateInstallModel { get; private set; } = false;
         /// <summary>
+        /// The install list in the folder named by /config.
+        /// </summary>
+        internal System.Collections.Generic.List<AlnoTra.Models.UpdateInstallInfo> InstallInfos
+        {
+            get
+            {
+                AlnoTra.Manager.UpdateInstallInfoMgr.Instance.InitConfig(System.IO.Path.Combine(ConfigPath, AlnoTra.Constants.Values.UpdateJsonFile));
+                return AlnoTra.Manager.UpdateInstallInfoMgr.Instance.InstallInfos;
+            }
+        }
+
+        /// <summary>
         /// app.config Configuration file path
         /// </summary>
         internal string ConfigPath { get; private set; }

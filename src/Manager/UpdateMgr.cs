@@ -129,6 +129,15 @@ namespace AlnoTra.Manager
                 });
         }
 
+        /// <summary>
+        /// Runs the update package for its target folder; 0 when it installed.
+        /// </summary>
+        public int Install(UpdateInstallInfo info)
+        {
+            LogHelper.WriteLog("Install update " + info.Package + " to " + info.Target);
+            return new InstalledMgr(info.Package).InstallProgress(info.Target);
+        }
+
         protected string GenerateURL(int pid)
         {
             Dictionary<string, string> args = new Dictionary<string, string>();

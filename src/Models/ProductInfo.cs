@@ -116,6 +116,13 @@ namespace AlnoTra.Models
             }
         }
 
+        /// <summary>
+        /// Place in My tools, ascending; Sort2 orders equal places, descending.
+        /// </summary>
+        public int Index { get; set; }
+
+        public int Sort2 { get; set; }
+
         public Dictionary<string, int> Pid_Windows
         {
             get

@@ -60,9 +60,8 @@ namespace AlnoTra.ViewModels
                 if (installInfo != null)
                 {
                     aboutItem.IsInstall = true;
-                    // Drops the first three characters of the installed version string, so that
-                    // string must be at least three characters long or Substring throws.
-                    aboutItem.Versions = installInfo.Version.Substring(3);
+                    // The installed version in three parts, e.g. 2.1.0.12 shows as 2.1.0.
+                    aboutItem.Versions = installInfo.Version.ToString(3);
                     AboutItems.Add(aboutItem);
                 }
             }

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using AlnoTra.Enum;
+using AlnoTra.Helper;
 using AlnoTra.Helpers;
 using AlnoTra.Manager;
 using AlnoTra.Models;
@@ -45,7 +46,7 @@ namespace AlnoTra.ViewModels
                 // Setting the same index raises no notification.
                 if (_selectedTabIndex == value) return;
                 _selectedTabIndex = value;
-                RaisePropertyChanged("ShowManagerOptions");
+                RaisePropertyChanged("SelectedTabIndex");
             }
         }
         /// <summary>
@@ -89,8 +90,8 @@ namespace AlnoTra.ViewModels
             {
                 var downloadPath = CurrentLangSubProductName(ri);
                 var isStart = SubProgressHelper.StartSubProgress(localInfo.LaunchPath, downloadPath,
-                    ri.ProductName[CurrentLanguage]);
-                GaHelper.StartProgramRecomand(ri.ProductName[CurrentLanguage]);
+                    ri.ProductName[LanguageHelper.Instance.CurrentLanguage.Info.LanguageCode]);
+                GaHelper.StartProgramRecomand(ri.ProductName[LanguageHelper.Instance.CurrentLanguage.Info.LanguageCode]);
                 item.State = ItemState.Starting;
                 // Shows the Starting state briefly, then returns the button to None after 3000 ms.
                 DelaySwitchButtonModel(item, 3000, ItemState.None);

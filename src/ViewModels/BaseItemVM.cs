@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using TS.MvvmLight.Command;
-using AlnoTra.Converter;
 using AlnoTra.Helper;
-using AlnoTra.Language;
 using AlnoTra.Manager;
 using AlnoTra.Message;
 using AlnoTra.Models;
@@ -93,7 +91,7 @@ namespace AlnoTra.ViewModels
                 return tmp ;
             // Falls back to English when no current language is set, and again when the product
             // has no name in that language.
-            var langVer = LanguageHelper.Instance.CurrentLanguage?? LanguageEnum.English.ToString() ;
+            var langVer = LanguageHelper.Instance.CurrentLanguage?.Info.LanguageCode ?? LanguageEnum.English.ToString() ;
             tmp = ri.ProductName.ContainsKey(langVer) ? ri.ProductName[langVer] : ri.ProductName[LanguageEnum.English.ToString()] ;
             return tmp ;            
         }

@@ -87,7 +87,7 @@ namespace AlnoTra.ViewModels
 				Info = p,
 			}).ToList();
 			// English is selected by default. If it is missing, nothing is selected.
-			LanguageItem item = LanguageItems?.FirstOrDefault(p => p.Info == LanguageManager.GetString(Languages.English));
+			LanguageItem item = LanguageItems?.FirstOrDefault(p => p.Info.LanguageCode == LanguageManager.GetString(Languages.English));
 			if (item != null)
 			{
 				item.IsSelected = true;

@@ -22,8 +22,6 @@ using AlnoTra.Helpers;
 using AlnoTra.Manager;
 using AlnoTra.Message;
 using AlnoTra.Models;
-using static AlnoTra.Helpers.PageHelper;
-using static AlnoTra.Helpers.OutlookHelper;
 using static AlnoTra.Helpers.FeedBackCommonHeplers;
 using static AlnoTra.Helpers.UrlHelper;
 using static AlnoTra.Helpers.MainAssemblyHelper;

@@ -4,11 +4,9 @@ using AlnoTra.Enum;
 using AlnoTra.Helper;
 using AlnoTra.Models;
 using CommonRegister.Helpers;
-using CommonRegister.Services;
 using TS.Common;
 using TS.MvvmLight;
 using TS.MvvmLight.Command;
-using TS.MvvmLight.Messaging;
 using TS.MvvmLight.Views;
 
 namespace AlnoTra.ViewModels

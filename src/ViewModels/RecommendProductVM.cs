@@ -126,6 +126,16 @@ namespace AlnoTra.ViewModels
             }
         }
 
+        public RecommendProductVM()
+        {
+            // Items are created once from RecommendInfos, as the other product pages do.
+            _recommendItems = new ObservableCollection<RecommendItem>();
+            foreach (var info in ProductInfoMgr.Instance.RecommendInfos)
+            {
+                _recommendItems.Add(new RecommendItem { ProductInfo = info });
+            }
+        }
+
         protected override void OnWindowLoaded()
         {
             base.OnWindowLoaded();

@@ -184,11 +184,26 @@ namespace AlnoTra.ViewModels
                 if (MessageDialog.ShowDialog(string.Format((string)Local.Strings.GetThirdParty("_49"), Application.Current.MainWindow.Title),
                     string.Format((string)Local.Strings.GetThirdParty("_50"), Application.Current.MainWindow.Title), 
                     Local.Strings.Close, 
-                    image:(ImageSource)Application.Current.MainWindow.FindResource("Warnning"), 
-                    cWindow: out _msgDlg).GetValueOrDefault() == true)
+                    icon:(ImageSource)Application.Current.MainWindow.FindResource("Warnning"), 
+                    dlg: out _msgDlg).GetValueOrDefault() == true)
                     _curDownloadObj?.StopDownload();
                 else 
                     e.Cancel = true;
+            }
+        }
+
+        protected void OnWindowLoaded()
+        {
+            if (State == UpdaterState.Installing)
+            {
+                InstallPackage();
+            }
+            else if (State != UpdaterState.CheckSuccess)
+            {
+                IsCheckBox = true;
+                State = UpdaterState.Checking;
+                UpdateMgr.Instance.CheckUpdateAsync(1);
+                UpdateMgr.Instance.CheckUpdateDoneEvent += OnCheckUpdateDoneEventHandle;
             }
         }
 
@@ -259,7 +274,7 @@ namespace AlnoTra.ViewModels
             while (true)
             {
                 string file = Path.Combine(saveFilePath, string.Format("UltData_{0}", fileCount));
-                if (!File.Exists(file))
+                if (!Directory.Exists(file))
                 {
                     saveFolder = file;
                     break;
@@ -544,7 +559,7 @@ namespace AlnoTra.ViewModels
         {
             App.Current.Dispatcher.Invoke(() =>
             {
-                if (MessageDialog.ShowDialog((string)Local.Strings.GetThirdParty("_51"), (string)Local.Strings.GetThirdParty("_52"), Local.Strings.Update, image: (ImageSource)Application.Current.MainWindow.FindResource("Warnning")) == true)
+                if (MessageDialog.ShowDialog((string)Local.Strings.GetThirdParty("_51"), (string)Local.Strings.GetThirdParty("_52"), Local.Strings.Update, icon: (ImageSource)Application.Current.MainWindow.FindResource("Warnning")) == true)
                 {
                     GAManager.Instance.SendGAReportAsyn(GAction.Install_update, "InstallUpdate_popup_click");
                     OnPrepareInstall();

@@ -4,15 +4,12 @@ using AlnoTra.Enum;
 using AlnoTra.Helper;
 using AlnoTra.Models;
 using CommonRegister.Helpers;
-using CommonRegister.Services;
 using TS.Common;
 using TS.MvvmLight;
-using TS.MvvmLight.Messaging;
 using TS.MvvmLight.Views;
 using log4net;
 using System.Resources;
 using TS.Base;
-using AlnoTra.Services;
 
 namespace AlnoTra.ViewModels
 {

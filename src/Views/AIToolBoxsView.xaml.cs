@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using AlnoTra.IO.Model;
 
 namespace AlnoTra.Views
 {
@@ -16,6 +15,9 @@ namespace AlnoTra.Views
         public AIToolBoxsView()
         {
             InitializeComponent(); 
+            var vm = (AlnoTra.ViewModels.AIToolBoxsVM)DataContext;
+            Loaded += (s, e) => vm.ExecuteWindowLoaded.Execute(null);
+            Unloaded += (s, e) => vm.ExecuteWindowUnloaded.Execute(null);
 
         }
     }

@@ -19,6 +19,10 @@ namespace AlnoTra.Views
         public AllToolBoxsView()
         {
             InitializeComponent();
+            var vm = (AllToolBoxVM)DataContext;
+            Loaded += (s, e) => vm.ExecuteWindowLoaded.Execute(null);
+            Unloaded += (s, e) => vm.ExecuteWindowUnloaded.Execute(null);
+            tabHeader.SelectionChanged += (s, e) => { if (e.OriginalSource == tabHeader) vm.ExecutePosit.Execute(scrollViewContent); };
         }
     }
 }

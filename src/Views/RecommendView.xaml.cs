@@ -13,6 +13,9 @@ namespace AlnoTra.Views
         public RecommendView()
         {
             InitializeComponent();
+            var vm = (AlnoTra.ViewModels.BaseItemVM)DataContext;
+            Loaded += (s, e) => vm.ExecuteWindowLoaded.Execute(null);
+            Unloaded += (s, e) => vm.ExecuteWindowUnloaded.Execute(null);
         }
     }
 }

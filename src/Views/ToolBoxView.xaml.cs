@@ -12,6 +12,9 @@ namespace AlnoTra.Views
         public ToolBoxView()
         {
             InitializeComponent();
+            var vm = (ToolBoxVM)DataContext;
+            Loaded += (s, e) => vm.ExecuteWindowLoaded.Execute(null);
+            Unloaded += (s, e) => vm.ExecuteWindowUnloaded.Execute(null);
         }
     }
 }

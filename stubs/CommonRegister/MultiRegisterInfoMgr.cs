@@ -9,15 +9,6 @@ namespace CommonRegister.Models.HttpJsons
         public string serialNo { get; set; }
     }
 
-    /// <summary>
-    /// The toolkit's licence for the other products; there is none, so the toolkit may not
-    /// activate them.
-    /// </summary>
-    public static class RegInfo
-    {
-        public static bool ToolkitCanActiveProcess => false;
-    }
-
     public static class MultiRegisterInfoMgr
     {
         public static MultiRegisterInfo RegisterInfo { get; private set; }

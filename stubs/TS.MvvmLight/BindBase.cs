@@ -25,6 +25,11 @@ namespace TS.MvvmLight
             RaisePropertyChanged(propertyName);
         }
 
+        protected void NotifyPropertyChanged<T>(string propertyName)
+        {
+            RaisePropertyChanged(propertyName);
+        }
+
         protected void SelfChange(string propertyName)
         {
             RaisePropertyChanged(propertyName);

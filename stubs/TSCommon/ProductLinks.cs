@@ -102,3 +102,77 @@ namespace TSCommon
         }
     }
 }
+
+namespace TSCommon
+{
+    /// <summary>Product lines of the maker, as the links name them.</summary>
+    public enum PidEnum
+    {
+        Galtanix_Transfer_Line = 1475808
+    }
+
+    /// <summary>Which product's advertisements the current window shows.</summary>
+    public static class AdvertisementHelper
+    {
+        public static Product GetCurWindow() => Product.CUEFONE_WIN;
+    }
+
+    /// <summary>Opens the product line's pages in the browser.</summary>
+    public static class LinkHelper
+    {
+        public static void Link(PidEnum pid, ProductLinkType linkType, string url = null) => OpenWeb(pid, linkType, url);
+
+        public static void OpenWeb(PidEnum pid, ProductLinkType linkType, string url)
+        {
+            ProductLinkManager.Open(string.IsNullOrEmpty(url) ? ProductUtility.GetProductLink((Product)(int)pid, linkType, ClientSource.Embedded) : url);
+        }
+
+        public static string GetSupportLink(PidEnum pid) => ProductUtility.GetProductLink((Product)(int)pid, ProductLinkType.SupportWeb, ClientSource.Embedded);
+    }
+
+    /// <summary>The product the purchase pages are for.</summary>
+    public class Project
+    {
+        public static Project Instance { get; } = new Project();
+
+        public Product Product => Product.CUEFONE_WIN;
+    }
+
+    public static class V2
+    {
+        /// <summary>Opens the buy page given, or the project's buy page of the kind.</summary>
+        public static void OpenProductBuyLink(Project project, ProductLinkType linkType, string url)
+        {
+            ProductLinkManager.Open(string.IsNullOrEmpty(url) ? ProductUtility.GetProductLink(project.Product, linkType, ClientSource.Embedded) : url);
+        }
+    }
+}
+
+namespace TS.Common
+{
+    /// <summary>The product line's settings.</summary>
+    public static class Configurations
+    {
+        public const int Galtanix_TransferLIne_ProfileID = 1475808;
+    }
+}
+
+namespace TS.CommonWindow
+{
+    public static class Constant
+    {
+        public enum LinkType
+        {
+            recovery
+        }
+    }
+
+    public static class CommonUtilities
+    {
+        /// <summary>Opens the link in the browser, or the product page of the kind when there is none.</summary>
+        public static void DisplayUrlToWebBrowser(Constant.LinkType kind, TSCommon.ProductLinkType linkType, string url)
+        {
+            TSCommon.ProductLinkManager.Open(string.IsNullOrEmpty(url) ? TSCommon.ProductUtility.GetProductLink(TSCommon.Product.CUEFONE_WIN, linkType, TSCommon.ClientSource.Embedded) : url);
+        }
+    }
+}
