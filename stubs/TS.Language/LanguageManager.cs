@@ -2,6 +2,7 @@
 // strings per language, puts the current one into the application's resources, switches it and
 // looks strings up in it.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -33,7 +34,10 @@ namespace TS.Language
         /// <summary>Key of a dictionary's own name for its language.</summary>
         public const string DescriptionKey = "LangDescription";
 
-        private readonly Dictionary<string, ResourceDictionary> _dictionaries = new Dictionary<string, ResourceDictionary>(StringComparer.OrdinalIgnoreCase);
+        // Held as plain dictionaries (with their sources), so the manager loads without WPF until
+        // Init is called.
+        private readonly Dictionary<string, IDictionary> _dictionaries = new Dictionary<string, IDictionary>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, Uri> _sources = new Dictionary<string, Uri>(StringComparer.OrdinalIgnoreCase);
         private readonly List<LanguageItemInfo> _languages = new List<LanguageItemInfo>();
 
         public static LanguageManager Instance { get; } = new LanguageManager();
@@ -54,11 +58,13 @@ namespace TS.Language
         public void Init(string language, List<ResourceDictionary> dictionaries)
         {
             _dictionaries.Clear();
+            _sources.Clear();
             _languages.Clear();
             foreach (ResourceDictionary dictionary in dictionaries)
             {
                 string code = Path.GetFileNameWithoutExtension(dictionary.Source.OriginalString);
                 _dictionaries[code] = dictionary;
+                _sources[code] = dictionary.Source;
                 _languages.Add(new LanguageItemInfo(code, dictionary[DescriptionKey] as string ?? CultureInfo.GetCultureInfo(code).NativeName));
             }
             ChangeLanguage(language);
@@ -70,7 +76,7 @@ namespace TS.Language
         /// </summary>
         public void ChangeLanguage(string languageCode)
         {
-            if (languageCode == null || !_dictionaries.TryGetValue(languageCode, out ResourceDictionary next))
+            if (languageCode == null || !_dictionaries.TryGetValue(languageCode, out IDictionary next))
                 return;
             LanguageItemInfo previous = CurrentLanguageInfo;
             if (Application.Current != null)
@@ -78,7 +84,7 @@ namespace TS.Language
                 var merged = Application.Current.Resources.MergedDictionaries;
                 foreach (ResourceDictionary dictionary in _dictionaries.Values)
                     merged.Remove(dictionary);
-                merged.Add(next);
+                merged.Add((ResourceDictionary)next);
             }
             CurrentLanguage = _languages.First(l => string.Equals(l.LanguageCode, languageCode, StringComparison.OrdinalIgnoreCase)).LanguageCode;
             CultureInfo culture = CultureInfo.GetCultureInfo(CurrentLanguage);
@@ -112,7 +118,7 @@ namespace TS.Language
         {
             string prefix = $"{assemblyName};component/{relativePath.Trim('/')}/";
             return Instance._languages
-                .Where(l => Instance._dictionaries[l.LanguageCode].Source.OriginalString.IndexOf(prefix, StringComparison.OrdinalIgnoreCase) >= 0)
+                .Where(l => Instance._sources[l.LanguageCode].OriginalString.IndexOf(prefix, StringComparison.OrdinalIgnoreCase) >= 0)
                 .ToList();
         }
     }

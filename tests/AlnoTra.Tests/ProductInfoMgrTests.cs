@@ -28,7 +28,7 @@ namespace AlnoTra.Tests
         {
             var products = new Products();
 
-            Assert.Equal(new[] { 6089, 6074, 6071, 6077 }, products.RecommendInfos.Select(p => p.Pid));
+            Assert.Equal(new[] { 6089, 6074, 6071, 6077, 7101 }, products.RecommendInfos.Select(p => p.Pid));
             Assert.Equal("Phone Unlocker", products.RecommendInfos[0].ProductName["en"]);
         }
 
@@ -43,7 +43,7 @@ namespace AlnoTra.Tests
 
             Assert.True(ServerFixture.WaitFor(() => updated));
             Assert.Equal(7001, products.RecommendInfos.Last().Pid);
-            Assert.Equal(5, new Products().RecommendInfos.Count);
+            Assert.Equal(6, new Products().RecommendInfos.Count);
         }
 
         [Fact]
@@ -51,7 +51,7 @@ namespace AlnoTra.Tests
         {
             File.WriteAllText(LocalCopy, "{\"version\":\"1.0.0\",\"data\":[]}");
 
-            Assert.Equal(4, new Products().RecommendInfos.Count);
+            Assert.Equal(5, new Products().RecommendInfos.Count);
         }
     }
 }
