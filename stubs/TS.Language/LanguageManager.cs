@@ -53,7 +53,7 @@ namespace TS.Language
 
         /// <summary>
         /// Takes the dictionaries, one a language, named by their file (".../en-US.xaml"), and
-        /// starts in the given language.
+        /// starts in the given language without raising LanguageChanged.
         /// </summary>
         public void Init(string language, List<ResourceDictionary> dictionaries)
         {
@@ -67,7 +67,10 @@ namespace TS.Language
                 _sources[code] = dictionary.Source;
                 _languages.Add(new LanguageItemInfo(code, dictionary[DescriptionKey] as string ?? CultureInfo.GetCultureInfo(code).NativeName));
             }
+            EventHandler<LanguageChangedEventArgs> listeners = LanguageChanged;
+            LanguageChanged = null;
             ChangeLanguage(language);
+            LanguageChanged = listeners;
         }
 
         /// <summary>
