@@ -1,5 +1,3 @@
-using System.IO;
-using System.Text;
 using Newtonsoft.Json;
 
 namespace AlnoTra.Helpers
@@ -11,8 +9,7 @@ namespace AlnoTra.Helpers
         /// </summary>
         internal static void WriteJsonToFile(object value, string path)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-            File.WriteAllText(path, JsonConvert.SerializeObject(value), Encoding.UTF8);
+            IOHelper.WriteFile(path, JsonConvert.SerializeObject(value));
         }
     }
 }
