@@ -8,7 +8,7 @@ namespace AlnoTra.Helper
     {
         public static string d(string id)
         {
-            return "{" + id + "}";
+            return "[" + id + "]";
         }
     }
 }

@@ -1,8 +1,6 @@
 using log4net;
 using AlnoTra.Helper;
 
-[assembly: log4net.Config.XmlConfigurator]
-
 namespace AlnoTra.Helpers
 {
     public class LogHelper
@@ -12,6 +10,15 @@ namespace AlnoTra.Helpers
         /// with the exception attached.
         /// </summary>
         public static readonly ILog _loginfo = LogManager.GetLogger(DebugMode.d("Management"));
+
+        /// <summary>
+        /// Sets log4net up from the program's config file the first time the log is used, whatever
+        /// assembly asked for a logger before.
+        /// </summary>
+        static LogHelper()
+        {
+            log4net.Config.XmlConfigurator.Configure();
+        }
         /// <summary>
         /// The folder the update packages are downloaded into, created on first use.
         /// </summary>

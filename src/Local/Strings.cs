@@ -8,7 +8,7 @@ namespace AlnoTra.Local
     /// </summary>
     internal static class Strings
     {
-        internal static object GetThirdParty(string id) => "{" + id + "}";
+        internal static object GetThirdParty(string id) => "[" + id + "]";
 
         internal static string Close => LanguageHelper.GetString("Close");
 
