@@ -18,6 +18,35 @@ namespace AlnoTra.Tests
 
         private const string Key = @"Software\Peldabex\AlnoTra";
 
+        private class Register : AlnoTra.Helpers.ComRegisterHelper
+        {
+            public static void WireActions() => InitReigsterEvent();
+        }
+
+        [Fact]
+        public void RegisterStateChanged_SavesTheRegistrationOnceEachTimeItChanges()
+        {
+            string file = System.IO.Path.Combine(AlnoTra.Helpers.AppPathHelper.Instance.ProductDocumentsPath, "RegisterInfo.dat");
+            System.IO.File.Delete(file);
+            Register.WireActions();
+            var info = new CommonRegister.ViewModels.RegisterInfoModel { UserName = "user", EmailAddress = "user@example.com", RegisterInfoCode = "CODE-4" };
+
+            CommonRegister.Helpers.CommonUrlAction.RegisterStateChangedAction(DllWrapper.Register.RegisterResult.Failed, info);
+            Assert.False(System.IO.File.Exists(file));
+
+            CommonRegister.Helpers.RegisterInfoHelper.RegisterInfo.UserName = info.UserName;
+            CommonRegister.Helpers.RegisterInfoHelper.RegisterInfo.EmailAddress = info.EmailAddress;
+            CommonRegister.Helpers.RegisterInfoHelper.RegisterInfo.RegisterInfoCode = info.RegisterInfoCode;
+            CommonRegister.Helpers.CommonUrlAction.RegisterStateChangedAction(DllWrapper.Register.RegisterResult.OK, info);
+            string saved = System.IO.File.ReadAllText(file);
+            Assert.Equal("user|user@example.com|CODE-4", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(saved)));
+
+            System.IO.File.SetLastWriteTimeUtc(file, new DateTime(2020, 1, 1));
+            CommonRegister.Helpers.CommonUrlAction.RegisterStateChangedAction(DllWrapper.Register.RegisterResult.OK, info);
+            Assert.Equal(new DateTime(2020, 1, 1), System.IO.File.GetLastWriteTimeUtc(file));
+            System.IO.File.Delete(file);
+        }
+
         [Fact]
         public void ReadRegisterInfo_ReadsTheStoredLogonValues()
         {
