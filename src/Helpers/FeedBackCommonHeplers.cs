@@ -6,7 +6,7 @@ namespace AlnoTra.Helpers
 {
     public class FeedBackCommonHeplers
     {
-        private static string _logPath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Logs");
+        private static string _logPath = FileUtils.GetLogFilePath();
 
         /// <summary>
         /// Registers the log path provider once, when this type is first touched.

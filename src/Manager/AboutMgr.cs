@@ -10,6 +10,6 @@ namespace AlnoTra.Manager
         /// <summary>
         /// The launcher's own product id, the one its update entry and product list carry.
         /// </summary>
-        internal int Pid => 1475808;
+        internal int Pid => Constants.Values.UFDISK_PID;
     }
 }
