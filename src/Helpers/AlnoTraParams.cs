@@ -13,8 +13,9 @@ namespace AlnoTra.Helpers
     internal static class AlnoTraParams
     {
         /// <summary>
-        /// No start argument asks for a page, so none is opened.
+        /// The page named by the StartupUrl setting; None when it is absent or unknown.
         /// </summary>
-        internal static StartupUrl StartupUrl => StartupUrl.None;
+        internal static StartupUrl StartupUrl =>
+            System.Enum.TryParse(ConfigHelper.GetAppConfig("StartupUrl"), out StartupUrl url) ? url : StartupUrl.None;
     }
 }

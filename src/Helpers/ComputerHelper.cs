@@ -46,7 +46,8 @@ namespace AlnoTra.Helpers
                 // Empty when WMI returns no operating system row.
                 return String.Empty;
             }
-            catch (ManagementException)
+            // Mono has no WMI: its searcher throws NotImplementedException.
+            catch (Exception e) when (e is ManagementException || e is NotImplementedException)
             {
                 return "Windows";
             }

@@ -43,6 +43,15 @@ namespace AlnoTra.Manager
             }
         }
 
+        private GAManager()
+        {
+            _version = MainAssemblyHelper.Version;
+            _sysLanuage = System.Threading.Thread.CurrentThread.CurrentCulture.Name;
+            _sysOSVersion = ComputerHelper.GetOSVersion();
+            _sysOSBit = Environment.Is64BitOperatingSystem ? "x64" : "x86";
+            _site = SiteHelper.SiteFlag;
+        }
+
         public void SendGAReportAsyn(string category, string action, string label = "Null")
         {
             // The Google Analytics id is passed on as its hash code, so the id itself never
@@ -87,7 +96,7 @@ namespace AlnoTra.Manager
         public string GetDimension()
         {
             // This overwrites _userIdentity on every call, so the value depends only on the site.
-            // The other fields are never assigned in this class, so they print empty.
+            // The other fields are read once, when the instance is created.
             _userIdentity = SiteHelper.SiteFlag == "CN" ? "(null)" : "Null";
             return $"User_Identity:{_userIdentity}/Version:{_version}/OSVersion:{_sysOSVersion}/SYSBit:{_sysOSBit}/SYSLanguage{_sysLanuage}/Site{_site}";
         }
