@@ -9,11 +9,13 @@ namespace AlnoTra.Helpers
     internal static class UltUninstallHelper
     {
         /// <summary>
-        /// Whether the product folder is there, so the updated product can be started again.
+        /// Whether the target is an installed product: its folder names its executable in a
+        /// NetFrameCheck.txt. The launcher's own entry, the toolkit root, is not.
         /// </summary>
         internal static bool CheckInstalled(string target, string configPath)
         {
-            return Directory.Exists(target);
+            string check = Path.Combine(target, "NetFrameCheck.txt");
+            return File.Exists(check) && !string.IsNullOrEmpty(InstalledInfoMgr.Instance.GetExeFileName(check));
         }
 
         /// <summary>

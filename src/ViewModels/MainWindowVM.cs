@@ -419,25 +419,29 @@ namespace AlnoTra.ViewModels
 
            // The dialog is shown only for a successful check that returned at least one update.
            // The update list is cleared before it is filled, so results do not pile up over
-           // repeated checks.
+           // repeated checks. The check ends on a pool thread, so the list and the dialog are
+           // handled through the dispatcher.
            if (args.CheckReslut && args.UpdateInfos.Count > 0)
            {
-                var viewModel = Application.Current.Resources["Locator"] as ViewModelLocator;
-                viewModel.UpdateViewModel.State = UpdaterState.CheckSuccess;
-                viewModel.UpdateViewModel.UpdateItems.Clear();
-                viewModel.UpdateViewModel._isAutomaticCheck = true;
-                foreach (var item in args.UpdateInfos)
+                Application.Current.Dispatcher.Invoke(() =>
                 {
-                    viewModel.UpdateViewModel.UpdateItems.Add(item);
-                }
+                    var viewModel = Application.Current.Resources["Locator"] as ViewModelLocator;
+                    viewModel.UpdateViewModel.State = UpdaterState.CheckSuccess;
+                    viewModel.UpdateViewModel.UpdateItems.Clear();
+                    viewModel.UpdateViewModel._isAutomaticCheck = true;
+                    foreach (var item in args.UpdateInfos)
+                    {
+                        viewModel.UpdateViewModel.UpdateItems.Add(item);
+                    }
                 
-                GAManager.Instance.SendGAReportAsyn(GAction.Update_popup, nameof(OnCheckUpdateDoneEventHandle));
+                    GAManager.Instance.SendGAReportAsyn(GAction.Update_popup, nameof(OnCheckUpdateDoneEventHandle));
 
-                Action action = () => DialogMgr.ShowDialog(new UpdateDialog
-                {
-                    Owner = Application.Current.MainWindow
+                    Action action = () => DialogMgr.ShowDialog(new UpdateDialog
+                    {
+                        Owner = Application.Current.MainWindow
+                    });
+                    action();
                 });
-                action();
             }
         }
         private void InitRegister()

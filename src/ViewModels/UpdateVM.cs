@@ -455,7 +455,8 @@ namespace AlnoTra.ViewModels
                         SubProgressHelper.StartSubProgress(info.LaunchPath, info.ProductName, info.StartName);
                     }
                 });
-                AlnoTra.Helpers.GaHelper.InstallResult(GAction.Install_success_update, infos[0].Package);
+                AlnoTra.Helpers.GaHelper.InstallResult(GAction.Install_success_update, Path.GetDirectoryName(infos[0].Package));
+                App.Current.Dispatcher.Invoke(() => Application.Current.Shutdown());
 
             }).ContinueWith(p => { timer.Dispose(); });
         }
