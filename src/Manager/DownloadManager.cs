@@ -50,10 +50,11 @@ namespace AlnoTra.Manager
                 _downloadObj.ReadWriteTimeout = -1;
                 _downloadObj.DownloadProgressChanged += OnDownloadProgressChanged;
                 _downloadObj.DownloadFileCompleted += OnDownloadFileCompleted;
-                _downloadObj.DownloadFileAsync(remotePath, saveFolder, null);
-                // Set after the download is queued; the path assumes the saved file keeps the last
-                // segment of remotePath, e.g. "C:\dl" and ".../a.zip" give "C:\dl\a.zip".
+                // Set before the download starts, so it is there when a quick download completes;
+                // the path assumes the saved file keeps the last segment of remotePath, e.g.
+                // "C:\dl" and ".../a.zip" give "C:\dl\a.zip".
                 DownloadedFilePath = System.IO.Path.Combine(saveFolder, System.IO.Path.GetFileName(remotePath));
+                _downloadObj.DownloadFileAsync(remotePath, saveFolder, null);
                 if (DownloadStaredEvent != null)
                     DownloadStaredEvent(this, new EventArgs());
             }

@@ -132,9 +132,9 @@ namespace AlnoTra.ViewModels
         {
             this.SearchText = null;
             this.IsSearchText = true;
-            // SourceView is assigned only by Search, so clearing before any search leaves it null
-            // and this line throws.
-            this.SourceView.Filter = null;
+            // SourceView is assigned only by Search; before any search there is no filter to clear.
+            if (this.SourceView != null)
+                this.SourceView.Filter = null;
             this.RaisePropertyChanged(nameof(this.SearchText));
             this.RaisePropertyChanged(nameof(this.SourceView));
         }

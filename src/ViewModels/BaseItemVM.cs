@@ -44,13 +44,13 @@ namespace AlnoTra.ViewModels
             {
                 case ItemState.StartFaile:
                     break ;
-                case ItemState.StartSuccessful:
+                case ItemState.InstallSuccessed:
                     var ri = (ProductInfo)item.ProductInfo ;
                     
                     var installedInfo = InstalledInfoMgr.Instance.GetInstalledInfo(item.Pid) ;
                     var needUpload =SubProgressHelper.StartSubProgress(installedInfo.LaunchPath, CurrentLangSubProductName(ri), ri.ProductName[LanguageEnum.English.ToString()]) ;
                     GaHelper.StartProgramRecomand(ri.ProductName[LanguageEnum.English.ToString()]) ;
-                    if (needUpload)
+                    if (!needUpload)
                     {
                         GAManager.Instance.SendGAReportAsyn(GAction.Damaged_start, $"{ri.ProductName[LanguageEnum.English.ToString()]}") ;
                     }
