@@ -24,7 +24,7 @@ namespace AlnoTra.Tests
             string message = "crash test " + Guid.NewGuid();
 
             try { Reporter.Unhandled(new InvalidOperationException(message)); }
-            catch (System.IO.FileNotFoundException) { } // the dialog after the report needs WPF, which Mono lacks
+            catch (FileNotFoundException) { } // the dialog after the report needs WPF, which Mono lacks
 
             string folder = string.Concat(AppDomain.CurrentDomain.BaseDirectory, "Log");
             string report = Directory.GetFiles(folder).Select(File.ReadAllText).Single(r => r.Contains(message));
