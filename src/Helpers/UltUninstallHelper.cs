@@ -14,8 +14,7 @@ namespace AlnoTra.Helpers
         /// </summary>
         internal static bool CheckInstalled(string target, string configPath)
         {
-            string check = Path.Combine(target, "NetFrameCheck.txt");
-            return File.Exists(check) && !string.IsNullOrEmpty(InstalledInfoMgr.Instance.GetExeFileName(check));
+            return !string.IsNullOrEmpty(NamedExe(target));
         }
 
         /// <summary>
@@ -23,11 +22,17 @@ namespace AlnoTra.Helpers
         /// </summary>
         internal static int InstallPropress(string target)
         {
-            string check = Path.Combine(target, "NetFrameCheck.txt");
-            if (!File.Exists(check))
-                return -1;
-            string exe = InstalledInfoMgr.Instance.GetExeFileName(check);
+            string exe = NamedExe(target);
             return !string.IsNullOrEmpty(exe) && File.Exists(Path.Combine(target, exe)) ? 0 : -1;
+        }
+
+        /// <summary>
+        /// The executable the folder's NetFrameCheck.txt names; empty when there is none.
+        /// </summary>
+        private static string NamedExe(string target)
+        {
+            string check = Path.Combine(target, "NetFrameCheck.txt");
+            return File.Exists(check) ? InstalledInfoMgr.Instance.GetExeFileName(check) : string.Empty;
         }
     }
 }
