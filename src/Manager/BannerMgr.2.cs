@@ -73,10 +73,10 @@ namespace AlnoTra.Manager
             // Milliseconds since 1970 measured from local time, not UTC; for example one second
             // after local midnight on 1970-01-01 gives 1000.
             ulong timestampFromStr = (ulong)(dateTimeFromParam - new DateTime(1970, 1, 1)).TotalMilliseconds;
-            // The hash covers pid and timestamp in the exact form "pid=...&v=...", lower-cased;
-            // the same timestamp is sent as the channel value.
+            // The hash covers pid and timestamp in the exact form "pid=...&v=...", lower-cased,
+            // and goes in the query as t; the same timestamp is sent as the channel value.
             string arg = EncryptHelper.GetMd5($"pid={pid}&v={timestampFromStr}").ToLower();
-            string bannerUrl = $"{CommConfig.Banner}?pid={pid}&channel={timestampFromStr}&{arg}&email=1&campaign=banner";
+            string bannerUrl = $"{CommConfig.Banner}?pid={pid}&channel={timestampFromStr}&t={arg}&email=1&campaign=banner";
             LogHelper.WriteLog($"banner BannerUrl{bannerUrl}");
             return bannerUrl;
         }

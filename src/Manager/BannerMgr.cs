@@ -60,14 +60,13 @@ namespace AlnoTra.Manager
 
         protected void LoadDataFromRemote()
         {
-            _isSuccess = false;
-
             int pid = (int)Product.CUEFONE_WIN;
 
             // Fetch only when this product's list is not already held, so a repeated call does not
             // add a second entry for the same pid.
             if (_newBanItemsList.Find(p => p.Pid == pid) == null)
             {
+                _isSuccess = false;
                 IsSuccessGetRemoteData = false;
 
                 // Any status other than 200 returns here and leaves IsSuccessGetRemoteData false.

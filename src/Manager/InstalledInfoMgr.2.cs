@@ -148,7 +148,7 @@ namespace AlnoTra.Manager
                             else if (setting.Contains("FriendlyName"))
                             {
                                 string temp = setting.Substring(0, setting.IndexOf("FriendlyName")).Trim();
-                                string value = setting.Substring(setting.IndexOf("FriendlyName") + 1).Trim();
+                                string value = setting.Substring(setting.IndexOf("FriendlyName") + "FriendlyName".Length).Trim();
                                 if (temp.Equals("udash", StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     str = value;
@@ -183,8 +183,9 @@ namespace AlnoTra.Manager
             {
                 return null;
             }
-            // This throws when the version text does not parse as a Version.
-            return new Version(re);
+            // Text that does not parse as a Version, such as "1, 0, 0, 1" or "1.0 beta", gives the
+            // numeric product version instead.
+            return Version.TryParse(re, out Version version) ? version : new Version(info.ProductMajorPart, info.ProductMinorPart, info.ProductBuildPart, info.ProductPrivatePart);
         }
     }
 }

@@ -157,8 +157,8 @@ namespace AlnoTra.Manager
 
         /// <summary>
         /// ProductVersion is preferred and FileVersion is the fallback. A null result means neither
-        /// is set. new Version throws when the text is not purely dotted numbers, such as "1.0
-        /// beta".
+        /// is set. Text that is not purely dotted numbers, such as "1, 0, 0, 1" or "1.0 beta",
+        /// gives the numeric product version instead.
         /// </summary>
         protected Version GetExeVersion(string fn)
         {
@@ -166,7 +166,7 @@ namespace AlnoTra.Manager
             string ver = ver_info.ProductVersion ?? ver_info.FileVersion;
             if (string.IsNullOrEmpty(ver))
                 return null;
-            return new Version(ver);
+            return Version.TryParse(ver, out Version version) ? version : new Version(ver_info.ProductMajorPart, ver_info.ProductMinorPart, ver_info.ProductBuildPart, ver_info.ProductPrivatePart);
         }
     }
 }

@@ -40,20 +40,20 @@ namespace AlnoTra.Manager
         protected void GetUpdateConfig()
         {
             bool result = false;
-            // The local download is used only when its version is lower than the bundled one.
+            // The local download is used only when its version is higher than the bundled one.
             // Otherwise this falls through to the bundled file. A local file that fails to parse
             // is logged and also falls back.
-            if (File.Exists(_localJson) && File.Exists(_defaultJson) && GetConfigVersion(_localJson) < GetConfigVersion(_defaultJson))
+            try
             {
-                try
+                if (File.Exists(_localJson) && File.Exists(_defaultJson) && GetConfigVersion(_localJson) > GetConfigVersion(_defaultJson))
                 {
                     _logger.Info("Use default config file");
                     result = UpdateConfig(_localJson);
                 }
-                catch (System.Exception ex)
-                {
-                    _logger.Error("Use default config file", ex);
-                }
+            }
+            catch (System.Exception ex)
+            {
+                _logger.Error("Use default config file", ex);
             }
             if (result) return;
 

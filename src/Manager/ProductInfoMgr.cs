@@ -129,18 +129,19 @@ namespace AlnoTra.Manager
             if (File.Exists(_localJson) && File.Exists(_defaultJson))
             {
                 // The downloaded copy is preferred only when its version is strictly higher than
-                // the bundled default; an equal version keeps the default.
-                if (GetConfigVersion(_localJson) > GetConfigVersion(_defaultJson))
+                // the bundled default; an equal version keeps the default, and a copy that fails
+                // to parse is logged and falls back.
+                try
                 {
-                    try
+                    if (GetConfigVersion(_localJson) > GetConfigVersion(_defaultJson))
                     {
                         _logger.Info("Try to update product config.");
                         success = UpdateConfig(_localJson);
                     }
-                    catch (Exception ex)
-                    {
-                        _logger.Error("Try to update product config.", ex);
-                    }
+                }
+                catch (Exception ex)
+                {
+                    _logger.Error("Try to update product config.", ex);
                 }
             }
 

@@ -54,7 +54,7 @@ namespace AlnoTra.Manager
                     // This path is relative, so it resolves against the process working directory
                     // and not against dir.
                     string extra = "Resource/UpdateConfig/Logs";
-                    if (Directory.Exists(subLogs))
+                    if (Directory.Exists(extra))
                     {
                         CopyDirectory(extra, target);
                     }

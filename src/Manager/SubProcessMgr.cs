@@ -63,7 +63,7 @@ namespace AlnoTra.Manager
                     // not the sibling folder.
                     var exx = "Logs\\Archived\\";
 
-                    if (Directory.Exists(logs))
+                    if (Directory.Exists(exx))
                     {
                         FileHelper.CopyDirectory(exx, dst);
                     }

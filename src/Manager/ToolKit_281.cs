@@ -22,6 +22,10 @@ namespace AlnoTra.Manager
 
 		private bool _isCheckUpdating;
 
+		// Set only when the whole list was read: an unreachable server or a bad answer fails the
+		// check.
+		private bool _checkedList;
+
 		protected List<UpdateInfo> _updateInfos;
 
 		internal CheckUpdateDoneEventHandler CheckUpdateDoneEvent;
@@ -49,6 +53,7 @@ namespace AlnoTra.Manager
 
 		private void ParseUpdateList(int pid)
 		{
+			_checkedList = false;
 			string url = GenerateURL(pid);
 			LogHelper.WriteLog("Check update url: " + url);
 			_updateInfos.Clear();
@@ -96,17 +101,18 @@ namespace AlnoTra.Manager
 					_updateInfos.Add(item);
 				}
 			}
+			_checkedList = true;
 		}
 
 		private static bool IsTargetProduct(UpdateInfo p)
 		{
-			return p.Pid == Process.GetCurrentProcess().Id;
+			return p.Pid == AboutMgr.Instance.Pid;
 		}
 
 		private void NotifyCompletion()
 		{
 			CheckUpdateCompletedEventArgs args = new CheckUpdateCompletedEventArgs();
-			args.CheckReslut = true;
+			args.CheckReslut = _checkedList;
 			_isCheckUpdating = false;
 			args.UpdateInfos = _updateInfos;
 			CheckUpdateDoneEvent?.Invoke(this, args);
@@ -172,7 +178,8 @@ namespace AlnoTra.Manager
 				X509Chain chain = new X509Chain();
 				chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
 				chain.ChainPolicy.RevocationFlag = X509RevocationFlag.EntireChain;
-				chain.ChainPolicy.VerificationFlags = X509VerificationFlags.IgnoreNotTimeValid | X509VerificationFlags.IgnoreEndRevocationUnknown | X509VerificationFlags.IgnoreCertificateAuthorityRevocationUnknown | X509VerificationFlags.IgnoreRootRevocationUnknown;
+				chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
+				chain.ChainPolicy.ApplicationPolicy.Add(new Oid("1.3.6.1.5.5.7.3.3"));
 				result = !string.IsNullOrEmpty(certificate.Subject) && chain.Build(signer);
 			}
 			catch (CryptographicException)

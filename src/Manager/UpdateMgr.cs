@@ -43,6 +43,9 @@ namespace AlnoTra.Manager
             }
 
             _isCheckUpdating = true;
+            // Set only when the whole list was read: an unreachable server or a bad answer fails
+            // the check.
+            bool checkedList = false;
 
             Task.Factory.StartNew(() =>
                 {
@@ -115,12 +118,13 @@ namespace AlnoTra.Manager
 
                         _updateInfos.Add(item);
                     }
+                    checkedList = true;
 
                 }).ContinueWith((p) =>
                 {
                     _isCheckUpdating = false;
                     CheckUpdateCompletedEventArgs cuce = new CheckUpdateCompletedEventArgs();
-                    cuce.CheckReslut = true;
+                    cuce.CheckReslut = checkedList;
                     cuce.UpdateInfos = _updateInfos;
                     if (CheckUpdateDoneEvent != null)
                     {
@@ -218,7 +222,7 @@ namespace AlnoTra.Manager
                 X509Chain chain = new X509Chain();
                 chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
                 chain.ChainPolicy.RevocationFlag = X509RevocationFlag.EntireChain;
-                chain.ChainPolicy.VerificationFlags = X509VerificationFlags.IgnoreNotTimeValid;
+                chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
                 chain.ChainPolicy.ApplicationPolicy.Add(new Oid("1.3.6.1.5.5.7.3.3"));
 
                 return chain.Build(certificate);

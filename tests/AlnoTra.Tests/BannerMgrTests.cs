@@ -32,6 +32,21 @@ namespace AlnoTra.Tests
         }
 
         [Fact]
+        public void GetBannerItems_ForAnUnknownPid_LoadsAgainAndKeepsTheServersBanners()
+        {
+            var banners = new Banners();
+            int done = 0;
+            banners.BannerInitDoned += (s, e) => done++;
+            banners.InitRemote();
+            Assert.True(ServerFixture.WaitFor(() => done == 1));
+
+            Assert.Equal("b0.png", banners.GetBannerItems(4242).Single().LoadFn);
+
+            Assert.True(ServerFixture.WaitFor(() => done == 2));
+            Assert.Equal(2, banners.GetBannerItems(Pid).Count);
+        }
+
+        [Fact]
         public void InitRemote_KeepsACachedImageOfTheRemoteSize()
         {
             var first = new Banners();

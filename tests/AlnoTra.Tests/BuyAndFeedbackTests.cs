@@ -18,7 +18,8 @@ namespace AlnoTra.Tests
         [Fact]
         public void FeedbackLogPath_CollectsTheToolsLogsIntoTheLogFolder()
         {
-            string tool = "AlnoTraTestTool-" + Guid.NewGuid().ToString("N");
+            // A folder named like a log file also has its archived logs collected, when there are any.
+            string tool = "AlnoTraTestTool-" + Guid.NewGuid().ToString("N") + ".log";
             string toolLogs = Path.Combine(AlnoTra.Manager.SubProcessMgr.GetToolKitRootPath(), tool, "Logs");
             Directory.CreateDirectory(toolLogs);
             File.WriteAllText(Path.Combine(toolLogs, "tool.log"), "tool log");

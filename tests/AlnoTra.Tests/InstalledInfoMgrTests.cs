@@ -21,5 +21,13 @@ namespace AlnoTra.Tests
 
             Assert.Null(InstalledInfoMgr.Instance.GetInstalledInfo(9901));
         }
+
+        [Fact]
+        public void Update_TakesTheNumericVersionOfAToolWhoseProductVersionHasASuffix()
+        {
+            // Newtonsoft.Json's product version is "13.0.3+<commit>".
+            using (new InstalledTool(9902, typeof(Newtonsoft.Json.JsonConvert).Assembly.Location))
+                Assert.Equal(new System.Version(13, 0, 3, 0), InstalledInfoMgr.Instance.GetInstalledInfo(9902).Version);
+        }
     }
 }

@@ -47,9 +47,13 @@ namespace AlnoTra.Tests
         }
 
         [Fact]
-        public void Start_IgnoresADownloadedCopyThatIsNotNewer()
+        public void Start_IgnoresADownloadedCopyThatIsNotNewerOrIsBroken()
         {
             File.WriteAllText(LocalCopy, "{\"version\":\"1.0.0\",\"data\":[]}");
+
+            Assert.Equal(5, new Products().RecommendInfos.Count);
+
+            File.WriteAllText(LocalCopy, "{\"version\":");
 
             Assert.Equal(5, new Products().RecommendInfos.Count);
         }

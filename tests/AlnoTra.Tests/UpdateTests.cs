@@ -36,6 +36,28 @@ namespace AlnoTra.Tests
         }
 
         [Fact]
+        public void CheckUpdateAsync_FailsWhenTheServerHasNoList()
+        {
+            string list = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ProductServerData", "updates.json");
+            File.Move(list, list + ".off");
+            try
+            {
+                var updates = new UpdateMgr();
+                CheckUpdateCompletedEventArgs result = null;
+                updates.CheckUpdateDoneEvent += (s, e) => result = e;
+
+                updates.CheckUpdateAsync(1);
+
+                Assert.True(ServerFixture.WaitFor(() => result != null));
+                Assert.False(result.CheckReslut);
+            }
+            finally
+            {
+                File.Move(list + ".off", list);
+            }
+        }
+
+        [Fact]
         public void InstallAtStart_ReadsTheInstallListOfTheConfigFolderAndRunsEachPackage()
         {
             string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
