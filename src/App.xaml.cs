@@ -41,9 +41,12 @@ namespace AlnoTra
                 else
                     StartupForUpdate();
             }
-            catch
+            catch (Exception ex)
             {
-                // ignored
+                // A failed start is logged and ends the program, which otherwise, shut down only
+                // explicitly, would keep running.
+                LogHelper.WriteLog("Startup failed", ex);
+                Shutdown();
             }
 
         }

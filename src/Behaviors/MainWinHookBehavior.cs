@@ -63,10 +63,9 @@ namespace AlnoTra.Behaviors
             {
                 switch (msg)
                 {
+                    // Only this message's lParam points to a MINMAXINFO; a device change's points
+                    // to a device broadcast header and is left alone.
                     case WM_GETMINMAXINFO:
-                    // A device change such as a monitor being added or removed takes the same
-                    // path, recomputing the maximized bounds.
-                    case WM_DEVICECHANGE:
                         WmGetMinMaxInfo(hwnd, lParam);
                         break;
                 }

@@ -58,8 +58,7 @@ namespace AlnoTra.Dialogs
                 DialogMgr.ShowDialog(dialog);
                 return dialog._result;
             }
-            catch { }
-            finally { dlg = null; }
+            catch { dlg = null; }
             return false;
         }
         /// <summary>
