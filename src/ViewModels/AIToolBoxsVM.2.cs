@@ -27,7 +27,7 @@ namespace AlnoTra.ViewModels
                 if (_aiToolBoxsInfo != value)
                 {
                     _aiToolBoxsInfo = value;
-                    RaisePropertyChanged("AIToolInfos");
+                    RaisePropertyChanged("AIToolBoxsInfos");
                 }
             }
         }
@@ -143,8 +143,9 @@ namespace AlnoTra.ViewModels
             // The setter ignores its value; IsSearchText still reads false after SearchText is set
             // to null.
             IsSearchText = true;
-            // Requires Search to have run first, because SourceView stays null until then.
-            SourceView.Filter = null;
+            // SourceView stays null until Search runs; before that there is no filter to clear.
+            if (SourceView != null)
+                SourceView.Filter = null;
             RaisePropertyChanged("SearchText");
             RaisePropertyChanged("IsSearchText");
         }

@@ -68,6 +68,10 @@ namespace AlnoTra.ViewModels
         protected virtual void OnInstallCompletedEventHandle(object obj, InstallCompletedEventArgs args)
         {
             var item = args.Item;
+            // Only an item that installed is started; a failed one, or one another view model has
+            // already started, is left as it is.
+            if (item.State != ItemState.InstallSuccessed)
+                return;
             ProductInfo productInformation = (ProductInfo)item.ProductInfo;
             
             // The launch path comes from the installed-info record for the item's Pid, not from

@@ -57,26 +57,34 @@ namespace AlnoTra.ViewModels
 		private void OnProgressInit()
 		{ 
             DateTime start = DateTime.Now;
-			_processWeight = 10;
-			ProductInfoMgr.Instance.InitRemoteConfig();
-			_processWeight = 50;
-			ComRegisterHelper.Init();
-			_processWeight = 60;
-			BannerMgr.Instance.InitRemote();
-			_processWeight = 70;
-			InstalledInfoMgr.Instance.Init();
-			_processWeight = 80;
-			DownloadAndInstallMgr.Instance.Init();
-			_processWeight = 90;
-			BugsplatHelper.HandleException();
-            if (ToolKit.IsLogin == true)
-            {
-                LogonResponseData logonData = ToolKit.LogonData;
-                if (logonData != null)
+			try
+			{
+				_processWeight = 10;
+				ProductInfoMgr.Instance.InitRemoteConfig();
+				_processWeight = 50;
+				ComRegisterHelper.Init();
+				_processWeight = 60;
+				BannerMgr.Instance.InitRemote();
+				_processWeight = 70;
+				InstalledInfoMgr.Instance.Init();
+				_processWeight = 80;
+				DownloadAndInstallMgr.Instance.Init();
+				_processWeight = 90;
+				BugsplatHelper.HandleException();
+                if (ToolKit.IsLogin == true)
                 {
-                    ToolKit.Permission.InitList(logonData);
+                    LogonResponseData logonData = ToolKit.LogonData;
+                    if (logonData != null)
+                    {
+                        ToolKit.Permission.InitList(logonData);
+                    }
                 }
-            }
+			}
+			catch (Exception ex)
+			{
+				// A failed step is logged; the window still closes and the logon still runs.
+				LogHelper.WriteLog("Launch init failed", ex);
+			}
             _processWeight = 100;
             double loadTime = (DateTime.Now - start).TotalMilliseconds;
             // Pads the load to at least three seconds, e.g. a 1200 ms load waits another 1800 ms

@@ -122,29 +122,37 @@ namespace AlnoTra.ViewModels
 		private void OnProgressInit()
 		{
 			DateTime startTime = DateTime.Now;
-			// Each weight is the ceiling the bar may fill to while the following step runs. The
-			// bar does not track progress within a step.
-			_processWeight = 10;
-			ProductInfoMgr.Instance.InitRemoteConfig();
-			_processWeight = 50;
-			ComRegisterHelper.Init();
-			_processWeight = 60;
-			BannerMgr.Instance.InitRemote();
-			_processWeight = 70;
-			InstalledInfoMgr.Instance.Init();
-			_processWeight = 80;
-			DownloadAndInstallMgr.Instance.Init();
-			_processWeight = 90;
-			BugsplatHelper.HandleException();
-			// The saved sign-in is set as current before the UI-thread block below calls
-			// AutoLogonAtLaunch.
-			if (LogonDataStore.HasLocalData)
+			try
 			{
-				LogonResponseData logonData = LogonDataStore.LoadLocal();
-				if (logonData != null)
+				// Each weight is the ceiling the bar may fill to while the following step runs. The
+				// bar does not track progress within a step.
+				_processWeight = 10;
+				ProductInfoMgr.Instance.InitRemoteConfig();
+				_processWeight = 50;
+				ComRegisterHelper.Init();
+				_processWeight = 60;
+				BannerMgr.Instance.InitRemote();
+				_processWeight = 70;
+				InstalledInfoMgr.Instance.Init();
+				_processWeight = 80;
+				DownloadAndInstallMgr.Instance.Init();
+				_processWeight = 90;
+				BugsplatHelper.HandleException();
+				// The saved sign-in is set as current before the UI-thread block below calls
+				// AutoLogonAtLaunch.
+				if (LogonDataStore.HasLocalData)
 				{
-					LogonDataStore.SetCurrent(logonData);
+					LogonResponseData logonData = LogonDataStore.LoadLocal();
+					if (logonData != null)
+					{
+						LogonDataStore.SetCurrent(logonData);
+					}
 				}
+			}
+			catch (Exception ex)
+			{
+				// A failed step is logged; the window still closes and the logon still runs.
+				LogHelper.WriteLog("Launch init failed", ex);
 			}
 			_processWeight = 100;
 			double t = (DateTime.Now - startTime).TotalMilliseconds;

@@ -62,9 +62,9 @@ namespace AlnoTra.ViewModels
             }
             ProductInfo ri = item.ProductInfo as ProductInfo;
             InstalledInfo appInfo = InstalledInfoMgr.Instance.GetInstalledInfo(ri.Pid);
-            // Only an installed product whose launch path contains ".Exe" (case-sensitive) is
-            // started; any other path falls through to the download branch.
-            if (appInfo != null && appInfo.LaunchPath.Contains(".Exe"))
+            // Only an installed product whose launch path contains ".exe" (in any case) is started;
+            // any other path falls through to the download branch.
+            if (appInfo != null && appInfo.LaunchPath.IndexOf(".exe", StringComparison.OrdinalIgnoreCase) >= 0)
             {
                 bool started = SubProgressHelper.StartSubProgress(appInfo.LaunchPath, CurrentLangSubProductName(ri), item.ProductInfo.ProductName[Vars.Language]);
                 GaHelper.StartProgramRecomand(item.ProductInfo.ProductName[Vars.Language]);

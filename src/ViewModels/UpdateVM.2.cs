@@ -256,7 +256,8 @@ namespace AlnoTra.ViewModels
 
             if (args.CheckReslut)
             {
-                Task.Factory.StartNew(() =>
+                // The bound list is changed on the UI thread.
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     UpdateItems.Clear();
                     foreach (UpdateInfo updatefo in args.UpdateInfos)
@@ -623,7 +624,7 @@ namespace AlnoTra.ViewModels
             string target = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent.FullName;
 
             Process process = new Process();
-            process.StartInfo.Arguments = "-o " + configFile + ":" + target;
+            process.StartInfo.Arguments = "-o \"" + configFile + ":" + target + "\"";
             process.StartInfo.UseShellExecute = false;
             process.StartInfo.FileName = Path.Combine(workFolder, exeName);
             process.StartInfo.CreateNoWindow = false;
