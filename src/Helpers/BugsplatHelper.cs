@@ -81,7 +81,8 @@ namespace AlnoTra.Helpers
 			LogHelper.WriteLog(string.Concat(ResStrings.log_properties, e.Message, ResStrings.log_stack_trace), e);
 			string format = LanguageManager.Instance.GetString(ResStrings.message_type_is_unavailable);
 			string msg = string.Format(format, MainAssemblyHelper.Title);
-			WindowsTools.BeginInvoke(() => MessageDialog.ShowDialog(msg, LanguageManager.Instance.GetString(ResStrings.activation_failure_please_retry_or_email), LanguageManager.Instance.GetString(ResStrings.icon), (ImageSource)System.Windows.Application.Current.FindResource(ResStrings.error_image)));
+			// Shown and closed before the reporter goes on to end the process.
+			System.Windows.Application.Current?.Dispatcher.Invoke(() => MessageDialog.ShowDialog(msg, LanguageManager.Instance.GetString(ResStrings.activation_failure_please_retry_or_email), LanguageManager.Instance.GetString(ResStrings.icon), (ImageSource)System.Windows.Application.Current.FindResource(ResStrings.error_image)));
 		}
 	}
 }

@@ -35,11 +35,11 @@ namespace AlnoTra.Helpers
 
                 if (os != null)
                 {
-                    // Caption is split on spaces and words 1 and 2 are kept, e.g. "Microsoft
-                    // Windows 10 Pro" gives "Windows 10 Pro"; a caption with fewer than three
-                    // words throws IndexOutOfRange, which the catch below does not handle.
+                    // Caption is split on spaces and the words 2 and 3 after "Windows" are kept,
+                    // e.g. "Microsoft Windows 10 Pro" gives "Windows 10 Pro"; a caption with fewer
+                    // than four words throws IndexOutOfRange, which the catch below does not handle.
                     var arr = os.ToString().Split(' ');
-                    var osType = string.Format("{0} {1} {2}", "Windows", arr[1], arr[2]);
+                    var osType = string.Format("{0} {1} {2}", "Windows", arr[2], arr[3]);
                     return osType;
                 }
 
@@ -67,12 +67,12 @@ namespace AlnoTra.Helpers
                 if (!string.IsNullOrWhiteSpace(GetOSVersion()))
                 {
                     // GetOSVersion runs a second WMI query here; its result already starts with
-                    // "Windows", so the output repeats it, e.g. "WindowsWindows 10 Pro x64".
-                    return string.Format("{0}{1} {2}", "Windows", GetOSVersion(), bit);
+                    // "Windows", e.g. "Windows 10 Pro x64".
+                    return string.Format("{0} {1}", GetOSVersion(), bit);
                 }
                 else
                 {
-                    return string.Format("{0}{1} {2}", "Windows", "Windows", bit);
+                    return string.Format("{0} {1}", "Windows", bit);
                 }
             }
             catch (System.Management.ManagementException)

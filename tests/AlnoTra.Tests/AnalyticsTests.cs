@@ -20,6 +20,13 @@ namespace AlnoTra.Tests
         }
 
         [Fact]
+        public void SystemReport_NamesWindowsOnceBeforeTheBits()
+        {
+            // Mono has no WMI, so the OS version is the code's fallback, "Windows".
+            Assert.Equal("Windows " + (Environment.Is64BitOperatingSystem ? "x64" : ""), ComputerHelper.GetOSVersionAndBit());
+        }
+
+        [Fact]
         public void StartProgramNum_CountsEachProgramOnce()
         {
             int reports = ReportLog.Labels("Close_start").Length;
