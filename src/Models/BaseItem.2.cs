@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -59,9 +60,9 @@ namespace AlnoTra.Models
 
                 // Notifies every live item with the same Pid, so all views of one product update
                 // together.
-                foreach (var item in _items)
+                foreach (var reference in _items)
                 {
-                    if(item.Pid == Pid)
+                    if(reference.TryGetTarget(out BaseItem item) && item.Pid == Pid)
                     {
                         item.RaisePropertyChanged("State");
                     }
@@ -90,12 +91,13 @@ namespace AlnoTra.Models
         }
 
         /// <summary>
-        /// Every item is kept in the static list, so items are never released while the process
-        /// runs.
+        /// Every item is listed weakly, so an item no longer in use can be collected; the entries
+        /// of collected items are dropped here.
         /// </summary>
         internal BaseItem()
         {
-            _items.Add(this);
+            _items.RemoveAll(reference => !reference.TryGetTarget(out _));
+            _items.Add(new WeakReference<BaseItem>(this));
         }
 
 
@@ -105,7 +107,7 @@ namespace AlnoTra.Models
 
         protected static Dictionary<int, DownloadingInfo> _downloadinfos;
 
-        protected static List<BaseItem> _items;
+        protected static List<WeakReference<BaseItem>> _items;
 
         protected static ConcurrentDictionary<int, ItemState> _itemStates;
 
@@ -140,7 +142,7 @@ namespace AlnoTra.Models
         static BaseItem()
         {
             _downloadinfos = new Dictionary<int, DownloadingInfo>();
-            _items = new List<BaseItem>();
+            _items = new List<WeakReference<BaseItem>>();
             _itemStates = new ConcurrentDictionary<int, ItemState>();
            
         }

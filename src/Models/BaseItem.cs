@@ -4,6 +4,7 @@ using AlnoTra.Enum;
 using AlnoTra.Helper;
 using TS.MvvmLight;
 using System.Collections.Generic;
+using System;
 
 namespace AlnoTra.Models
 {
@@ -44,9 +45,9 @@ namespace AlnoTra.Models
                 _itemStates[Pid] = value;
                 // Every live item with the same Pid is notified, so all views of one product
                 // refresh together.
-                foreach (var item in _items)
+                foreach (var reference in _items)
                 {
-                    if (item.Pid == Pid)
+                    if (reference.TryGetTarget(out BaseItem item) && item.Pid == Pid)
                     {
                         item.RaisePropertyChanged("State");
                     }
@@ -79,9 +80,10 @@ namespace AlnoTra.Models
         protected DownloadingInfo _downloadInfo;
         internal BaseItem()
         {
-            // Every instance is added to a static list and never removed, so the list keeps every
-            // item ever created.
-            _items.Add(this);
+            // Every instance is listed weakly, so an item no longer in use can be collected; the
+            // entries of collected items are dropped here.
+            _items.RemoveAll(reference => !reference.TryGetTarget(out _));
+            _items.Add(new WeakReference<BaseItem>(this));
         }
         public DownloadingInfo DownloadInfo
         {
@@ -124,12 +126,12 @@ namespace AlnoTra.Models
             return _downloadinfos[item.Pid];
         }
 
-        protected static List<BaseItem> _items;
+        protected static List<WeakReference<BaseItem>> _items;
 
         protected static ConcurrentDictionary<int, ItemState> _itemStates;
         static BaseItem()
         {
-            _items = new List<BaseItem>();
+            _items = new List<WeakReference<BaseItem>>();
             _downloadinfos = new Dictionary<int, DownloadingInfo>();
             _itemStates = new ConcurrentDictionary<int, ItemState>();
         }

@@ -30,6 +30,28 @@ namespace AlnoTra.Tests
         }
 
         [Fact]
+        public void Items_OfOneProductShareTheirStateAndAreReleasedWhenNoLongerShown()
+        {
+            ProductInfo product = ProductInfoMgr.Instance.RecommendInfos[1];
+            var shown = new RecommendItem { ProductInfo = product };
+            bool notified = false;
+            shown.PropertyChanged += (s, e) => notified |= e.PropertyName == "State";
+
+            new RecommendItem { ProductInfo = product }.State = ItemState.Installing;
+
+            Assert.True(notified);
+            shown.State = ItemState.None;
+            System.WeakReference[] refreshed = ListOf(product, 100);
+            System.GC.Collect();
+            System.GC.WaitForPendingFinalizers();
+            Assert.True(refreshed.Count(r => r.IsAlive) < 50);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static System.WeakReference[] ListOf(ProductInfo product, int count) =>
+            Enumerable.Range(0, count).Select(_ => new System.WeakReference(new RecommendItem { ProductInfo = product })).ToArray();
+
+        [Fact]
         public void MyTools_ShowsTheInstalledOrActivatedProducts()
         {
             var page = new ToolBoxVM();
