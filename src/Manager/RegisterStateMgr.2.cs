@@ -46,9 +46,9 @@ namespace AlnoTra.Manager
             }
             iAnyGoRegisterSupportMgr registerSupportMgr = new iAnyGoRegisterSupportMgr();
             registerSupportMgr.WriteLogonInfoToRegedit(CommConfig.LogonInfo?.email, CommConfig.LogonInfo?.credit);
-            TestClass testClassInfo = new TestClass();
-            testClassInfo.Type = OperationType.RegisterInfoChange;
-            string message = JsonConvert.SerializeObject(testClassInfo);
+            ChannelMessage changeMessage = new ChannelMessage();
+            changeMessage.Type = OperationType.RegisterInfoChange;
+            string message = JsonConvert.SerializeObject(changeMessage);
             // Peers get only the change type, not the account data; they must read it from where
             // it was just written.
             _server.Send(message);
@@ -62,22 +62,22 @@ namespace AlnoTra.Manager
             {
                 return;
             }
-            TestClass testClass2 = null;
+            ChannelMessage received = null;
             try
             {
-                testClass2 = JsonConvert.DeserializeObject<TestClass>(message);
+                received = JsonConvert.DeserializeObject<ChannelMessage>(message);
             }
             catch (Exception ex)
             {
-                LogHelper.WriteLog("TestClass convert failed", ex);
+                LogHelper.WriteLog("ChannelMessage convert failed", ex);
             }
             // A payload that fails to parse is logged and dropped; deserialization can also yield
             // null without throwing.
-            if (testClass2 == null)
+            if (received == null)
             {
                 return;
             }
-            switch (testClass2.Type)
+            switch (received.Type)
             {
                 // Any message type other than these two is ignored.
                 case OperationType.None:

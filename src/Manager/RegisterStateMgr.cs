@@ -55,7 +55,7 @@ namespace AlnoTra.Manager
 
             // The change notice goes out only after every recommended product file and the logon
             // values are written, so receivers reading on notice see the new data.
-            string send = JsonConvert.SerializeObject(new TestClass { Type = OperationType.RegisterInfoChange });
+            string send = JsonConvert.SerializeObject(new ChannelMessage { Type = OperationType.RegisterInfoChange });
             _server.Send(send);
         }
 
@@ -65,10 +65,10 @@ namespace AlnoTra.Manager
             if (string.IsNullOrEmpty(json))
                 return;
 
-            TestClass msg = null;
+            ChannelMessage msg = null;
             try
             {
-                msg = JsonConvert.DeserializeObject<TestClass>(json);
+                msg = JsonConvert.DeserializeObject<ChannelMessage>(json);
             }
             catch (Exception ex)
             {

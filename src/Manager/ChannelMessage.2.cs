@@ -8,7 +8,7 @@ namespace AlnoTra.Manager
     /// Pairs an operation type with an arbitrary payload for JSON; JsonProperty lets Json.NET
     /// serialize these internal properties.
     /// </summary>
-    class TestClass
+    class ChannelMessage
     {
         private OperationType _type;
         private object _info;

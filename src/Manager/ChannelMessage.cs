@@ -2,7 +2,7 @@ using System;
 
 namespace AlnoTra.Manager
 {
-    internal class TestClass
+    internal class ChannelMessage
     {
         /// <summary>
         /// JsonProperty makes Json.NET include these internal properties, which it would skip by
