@@ -142,24 +142,18 @@ namespace AlnoTra.Manager
 
         protected string BannerUrl(int pid)
         {
-            DateTime now;
-            ulong ts;
-            TimeSpan span;
-            now = DateTime.Now;
-            span = now - new DateTime(1970, 1, 1);
-
             // Milliseconds since 1970 from local time. For example, one day after that date gives
             // ts = 86400000.
-            ts = (ulong)span.TotalMilliseconds;
+            ulong ts = (ulong)(DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds;
 
             // The hash of pid, timestamp and a fixed suffix goes in the query as t, alongside ts.
             string md5 = HashHelper.GetHash($"{pid}_{ts}_Talveno");
 
-            string bn = $"{ConfigHelper.GetAppConfig("BannerURL", "https://galtanix.com/web/api/web/version/generalBanner2")}?id={pid}&ts={ts}&t={md5}";
+            string url = $"{ConfigHelper.GetAppConfig("BannerURL", "https://galtanix.com/web/api/web/version/generalBanner2")}?id={pid}&ts={ts}&t={md5}";
 
-            LogHelper.WriteLog("Init banner resource:" + bn);
+            LogHelper.WriteLog("Init banner resource:" + url);
 
-            return bn;
+            return url;
         }
 
         public List<BannerItem> GetBannerItems(int pid)

@@ -37,9 +37,9 @@ namespace AlnoTra.Manager
                 using (StreamReader reader = new StreamReader(stream, Encoding.UTF8))
                 {
                     JsonSerializer serializer = new JsonSerializer();
-                    JsonReader powersJson = new JsonTextReader(reader);
+                    JsonReader jsonReader = new JsonTextReader(reader);
 
-                    var pidBuyKeys = serializer.Deserialize<BuykeyInfoConfig>(powersJson);
+                    var pidBuyKeys = serializer.Deserialize<BuykeyInfoConfig>(jsonReader);
 
                     // An empty or unparsable document leaves the map empty, so every lookup
                     // returns an empty string.

@@ -17,11 +17,11 @@ namespace AlnoTra.Manager
             get { return _downloadObj != null && _downloadObj.IsBusy; }
         }
 
-        private string hp;
+        private string _downloadedFilePath;
         public string DownloadedFilePath
         {
-            get { return hp; }
-            private set { hp = value; }
+            get { return _downloadedFilePath; }
+            private set { _downloadedFilePath = value; }
         }
 
         #endregion

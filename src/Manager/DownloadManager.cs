@@ -17,7 +17,7 @@ namespace AlnoTra.Manager
     /// </summary>
     class DownloadManager
     {
-        private string hp;
+        private string _downloadedFilePath;
 
         internal DownloadStaredEventHandler DownloadStaredEvent;
         internal DownloadProgressEventHandler DownloadProgressEvent;
@@ -36,7 +36,7 @@ namespace AlnoTra.Manager
             }
         }
 
-        public string DownloadedFilePath { get => hp; private set => hp = value; }
+        public string DownloadedFilePath { get => _downloadedFilePath; private set => _downloadedFilePath = value; }
 
         public void StartDownload(string saveFolder, string remotePath)
         {

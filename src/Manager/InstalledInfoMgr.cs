@@ -22,15 +22,15 @@ namespace AlnoTra.Manager
         /// </summary>
         public void Init()
         {
-            List<ProductInfo> pif = ProductInfoMgr.Instance.RecommendInfos;
+            List<ProductInfo> productInfos = ProductInfoMgr.Instance.RecommendInfos;
             InstalledModels = new List<InstalledInfo>();
-            foreach (ProductInfo d in pif)
+            foreach (ProductInfo productInfo in productInfos)
             {
-                string product = SubProcessMgr.GetProcessFolerName(d);
+                string product = SubProcessMgr.GetProcessFolerName(productInfo);
                 if (!CheckIsInstallSubProcess(product))
                     continue;
                 InstalledInfo info = new InstalledInfo();
-                info.Pid = d.Pid;
+                info.Pid = productInfo.Pid;
                 // Never empty here, because the install check above already resolved this same
                 // path.
                 info.LaunchPath = GetSubExePath(product);
@@ -103,17 +103,16 @@ namespace AlnoTra.Manager
         /// </summary>
         public string GetNetFrameCheckPath(string product)
         {
-            string tempPath = string.Empty;
             string dirCheckPath = SubProcessMgr.GetToolKitRootPath();
             string productDir = Path.Combine(dirCheckPath, product);
             if (!Directory.Exists(productDir))
             {
-                return tempPath;
+                return string.Empty;
             }
             string netFrameCheckPath = Path.Combine(productDir, "NetFrameCheck.txt");
             if (File.Exists(netFrameCheckPath))
             {
-                return tempPath = netFrameCheckPath;
+                return netFrameCheckPath;
             }
             return string.Empty;
         }

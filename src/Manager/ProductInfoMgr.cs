@@ -109,11 +109,11 @@ namespace AlnoTra.Manager
             {
                 JsonSerializer serializer = new JsonSerializer();
                 JsonReader reader = new JsonTextReader(sr);
-                RecommendInfoConfig t = serializer.Deserialize<RecommendInfoConfig>(reader);
+                RecommendInfoConfig config = serializer.Deserialize<RecommendInfoConfig>(reader);
 
-                if (t != null)
+                if (config != null)
                 {
-                    return new Version(t.version);
+                    return new Version(config.version);
                 }
                 else
                 {
@@ -159,17 +159,17 @@ namespace AlnoTra.Manager
             {
                 JsonSerializer serializer = new JsonSerializer();
                 JsonReader reader = new JsonTextReader(sr);
-                RecommendInfoConfig t = serializer.Deserialize<RecommendInfoConfig>(reader);
+                RecommendInfoConfig config = serializer.Deserialize<RecommendInfoConfig>(reader);
 
-                if (t != null)
+                if (config != null)
                 {
-                    string cfg = (string)ConfigHelper.GetAppConfig("UpdateProductInfoConfig");
+                    string cfg = ConfigHelper.GetAppConfig("UpdateProductInfoConfig");
                     _logger.Info("Get product info from config file: " + cfg);
                     // Any setting other than "Auto", compared case-insensitively and including a
                     // missing one, selects the "English" key.
                     string lang = string.Equals(cfg, "Auto", StringComparison.InvariantCultureIgnoreCase) ? "Auto" : "English";
 
-                    foreach (var item in t.data)
+                    foreach (var item in config.data)
                     {
                         if (item.Pid_Windows != null)
                         {
@@ -182,7 +182,7 @@ namespace AlnoTra.Manager
                         }
                     }
 
-                    RecommendInfos = t.data;
+                    RecommendInfos = config.data;
                 }
                 else
                 {

@@ -33,7 +33,7 @@ namespace AlnoTra.Manager
         internal static void UpdateLogsFile()
         {
             string location = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs");
-            string[] folders = Directory.GetDirectories(SubProcessMgr.GetToolKitRootPath());
+            string[] folders = Directory.GetDirectories(GetToolKitRootPath());
 
             for (int i = 0; i < folders.Length; ++i)
             {
@@ -61,11 +61,11 @@ namespace AlnoTra.Manager
                 {
                     // This path is relative, so it resolves against the current working directory,
                     // not the sibling folder.
-                    var exx = "Logs\\Archived\\";
+                    var archivedLogs = "Logs\\Archived\\";
 
-                    if (Directory.Exists(exx))
+                    if (Directory.Exists(archivedLogs))
                     {
-                        FileHelper.CopyDirectory(exx, dst);
+                        FileHelper.CopyDirectory(archivedLogs, dst);
                     }
                 }
 

@@ -51,11 +51,11 @@ namespace AlnoTra.Manager
 
                 string subKeyName = @"SOFTWARE\" + keyName + ".exe";
 
-                Microsoft.Win32.RegistryKey currentUser = MyLocalMachine;
+                Microsoft.Win32.RegistryKey localMachine = MyLocalMachine;
 
                 // Creates the key if missing; writing under the local machine hive usually needs
                 // administrator rights.
-                Microsoft.Win32.RegistryKey logonInfoKey = currentUser.CreateSubKey(subKeyName);
+                Microsoft.Win32.RegistryKey logonInfoKey = localMachine.CreateSubKey(subKeyName);
                 logonInfoKey.SetValue("UID", account);
                 logonInfoKey.SetValue("registrationcode", code);
                 logonInfoKey.Close();
