@@ -135,7 +135,7 @@ namespace AlnoTra.Manager
                 return;
             }
 
-            DownloadingInfo downloadingInfo = (DownloadingInfo)baseItem.DownloadInfo;
+            DownloadingInfo downloadingInfo = baseItem.DownloadInfo;
             GaHelper.DownloadSizeAndTime(args.IsSuccess ? GAction.Download_success : GAction.Download_fail, downloadingInfo.SavePath);
 
             if (args.IsSuccess)
@@ -163,7 +163,7 @@ namespace AlnoTra.Manager
                 baseItem.State = ItemState.Installing;
                 LogHelper.WriteLog("Start to install this driver : " + baseItem.ProductInfo.ProductName[DMAndIMutils.UFKey]);
 
-                ProductInfo product = (ProductInfo)baseItem.ProductInfo;
+                ProductInfo product = baseItem.ProductInfo;
                 string installPath = Path.Combine(SubProcessMgr.GetToolKitRootPath(), SubProcessMgr.GetProcessFolerName(product));
                 int res = installedMgr.InstallProgress(installPath);
                 // Only a result of 0 counts as success. Any other value is logged and reported to
@@ -216,7 +216,7 @@ namespace AlnoTra.Manager
             downloadingInfo.ErrorCode = args.ErrorCode;
             LogHelper.WriteLog(string.Format("Download failed, error code: {0}", args.ErrorCode));
             GAManager.Instance.SendGAReportAsyn(GAction.Download_fail_product, baseItem.ProductInfo.ProductName[DMAndIMutils.UFKey]);
-            GaHelper.UploadDownloadFail(GAction.Download_fail, args?.ErrorCode ?? 0);
+            GaHelper.UploadDownloadFail(GAction.Download_fail, args.ErrorCode);
         }
 
         void OnDownloadCancelledEventHandle(object obj, EventArgs args)

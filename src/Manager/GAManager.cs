@@ -64,7 +64,7 @@ namespace AlnoTra.Manager
             LogHelper.WriteLog($@"category:{category},action:{action},userToken:{label}");
             // The dimension and token are read on the calling thread, and only the send runs on
             // the pool. An exception thrown there is not observed by the caller.
-            System.Threading.Tasks.Task.Run(() =>
+            Task.Run(() =>
             {
                 GoogleAnalyticsBl.GetInstance().SendReport(GAIdHashCode, category, action, label, Dimension, userToken);
             });

@@ -27,12 +27,11 @@ namespace AlnoTra.Manager
         /// </summary>
         public string GenerateURL(int pid)
         {
-            string url = string.Empty;
             // Up to three attempts. Any empty result, whether from a failed request, bad JSON or a
             // non-200 status, counts as a failure and is retried at once, with no delay.
             for (int i = 0; i < 3; i++)
             {
-                url = ReGetKitURL(pid);
+                string url = ReGetKitURL(pid);
 
                 if (!string.IsNullOrWhiteSpace(url))
                 {

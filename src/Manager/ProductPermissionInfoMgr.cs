@@ -47,7 +47,7 @@ namespace AlnoTra.Manager
 
         protected ProductPermissionInfoMgr()
         {
-            _localJson = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", @"ProductPermissionInfoMgr.json");
+            _localJson = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", @"ProductPermissionInfoMgr.json");
             _logger = LogManager.GetLogger(nameof(UpdateInstallInfoMgr));
             ProductPermissionInfos = new List<ProductPermission>();
         }
@@ -63,7 +63,7 @@ namespace AlnoTra.Manager
             if (!DataManager.GetInstance().IsLogin) return;
 
             bool loaded = false;
-            if (System.IO.File.Exists(_localJson))
+            if (File.Exists(_localJson))
             {
                 try
                 {
@@ -104,7 +104,7 @@ namespace AlnoTra.Manager
             // Cache is written before listeners are notified; a write failure throws and the event
             // is not raised, though the in-memory list is already replaced.
             Directory.CreateDirectory(Path.GetDirectoryName(_localJson));
-            System.IO.File.WriteAllText(_localJson, Newtonsoft.Json.JsonConvert.SerializeObject(ProductPermissionInfos), Encoding.UTF8);
+            File.WriteAllText(_localJson, JsonConvert.SerializeObject(ProductPermissionInfos), Encoding.UTF8);
 
             if (RefreshPermissionDoned != null)
                 RefreshPermissionDoned(this, new EventArgs());

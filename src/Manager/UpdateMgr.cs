@@ -111,7 +111,7 @@ namespace AlnoTra.Manager
                             continue;
                         }
 
-                        if (new Version((string)item.Version) <= (Version)installed.Version)
+                        if (new Version(item.Version) <= installed.Version)
                         {
                             continue;
                         }                     
@@ -179,7 +179,6 @@ namespace AlnoTra.Manager
 
         internal InstalledMgr(string installFile)
         {
-            _installFile = string.Empty;
             _installFile = installFile;
         }
 
