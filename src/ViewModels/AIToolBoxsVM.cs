@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Windows.Data;
 using AlnoTra.Manager;
 using AlnoTra.Models;
+using TS.MvvmLight.Command;
 
 namespace AlnoTra.ViewModels
 {
@@ -75,23 +76,23 @@ namespace AlnoTra.ViewModels
 
             }
         }
-        public TS.MvvmLight.Command.DelegateCommand<object> ExecuteClickButton
+        public DelegateCommand<object> ExecuteClickButton
         {
-            get { return new TS.MvvmLight.Command.DelegateCommand<object>(OnButtonClick); }
+            get { return new DelegateCommand<object>(OnButtonClick); }
         }
         private void OnButtonClick(object obj)
         {
-            AIToolBoxsInfo discover = obj as AIToolBoxsInfo;
-            if (discover != null)
+            AIToolBoxsInfo tool = obj as AIToolBoxsInfo;
+            if (tool != null)
             {
-                GAManager.Instance.SendGAReportAsyn(GAction.AI_Tool_Click, discover.Name);
-                Process.Start(discover.Website);
+                GAManager.Instance.SendGAReportAsyn(GAction.AI_Tool_Click, tool.Name);
+                Process.Start(tool.Website);
             }
         }
 
-        public TS.MvvmLight.Command.DelegateCommand<object> ExecuteSearchCmd
+        public DelegateCommand<object> ExecuteSearchCmd
         {
-            get { return new TS.MvvmLight.Command.DelegateCommand<object>(Search); }
+            get { return new DelegateCommand<object>(Search); }
         }
 
         private void Search(object obj)
@@ -119,13 +120,13 @@ namespace AlnoTra.ViewModels
                 // reported with the raw text, before the "+" replacement.
                 if (!string.Equals(SearchText, ""))
                 {
-                    Manager.GAManager.Instance.SendGAReportAsyn(Manager.GAction.AI_Search, SearchText);
+                    GAManager.Instance.SendGAReportAsyn(GAction.AI_Search, SearchText);
                 }
             }
         }
-        public TS.MvvmLight.Command.DelegateCommand<object> ExecuteSearchClearCmd
+        public DelegateCommand<object> ExecuteSearchClearCmd
         {
-            get { return new TS.MvvmLight.Command.DelegateCommand<object>(ClearSearch); }
+            get { return new DelegateCommand<object>(ClearSearch); }
         }
 
         private void ClearSearch(object obj)
@@ -144,7 +145,7 @@ namespace AlnoTra.ViewModels
             _searchText = "";
             // Replaces the empty list from the line above with the manager's list; the setter
             // raises a change only if the reference differs.
-            this.AIToolBoxsInfos = Manager.AIToolInfoMgr.Instance.AIToolInfos;
+            this.AIToolBoxsInfos = AIToolInfoMgr.Instance.AIToolInfos;
         }
         protected override void OnWindowLoaded()
         {

@@ -183,30 +183,29 @@ namespace AlnoTra.ViewModels
             // collection changes are marshalled back through SynchronizeInvoke.
             Task.Factory.StartNew(() =>
             {
-                var bRet = ProductPermissionInfoMgr.Instance.RefreshPermission();
+                var refreshed = ProductPermissionInfoMgr.Instance.RefreshPermission();
 
-                var item_infos = ProductPermissionInfoMgr.Instance.ProductPermissionInfos;
+                var permissions = ProductPermissionInfoMgr.Instance.ProductPermissionInfos;
                 foreach (var item in ProductInfoMgr.Instance.RecommendInfos)
                 {
                     // Product ids are strings here and ints on the recommended list; an id that
                     // fails to parse becomes 0 and matches only a recommended item whose Pid is 0.
-                    var item_info = item_infos.Find(
+                    var permission = permissions.Find(
                         (p) =>
                         {
-                            int pid = 0;
-                            int.TryParse(p.ProductId, out pid);
+                            int.TryParse(p.ProductId, out int pid);
                             return pid == item.Pid;
                         });
                     // No permission entry means the product was never bought, so it is listed as
                     // inactivated and left out of ActivatedCount.
-                    if (item_info == null)
+                    if (permission == null)
                     {
-                        var buy_item = new BuyItemInfo();
-                        buy_item.ProductInfo = item;
-                        buy_item.ItemActivatedState = ActivatedState.Inactivated;
+                        var unboughtItem = new BuyItemInfo();
+                        unboughtItem.ProductInfo = item;
+                        unboughtItem.ItemActivatedState = ActivatedState.Inactivated;
                         this.SynchronizeInvoke(() =>
                         {
-                            BuyItems.Add(buy_item);
+                            BuyItems.Add(unboughtItem);
                             // Sorts by English product name, e.g. items "Zeta", "Alpha" show as
                             // "Alpha", "Zeta"; the same description is added again on every
                             // insert.
@@ -215,31 +214,31 @@ namespace AlnoTra.ViewModels
                         continue;
                     }
 
-                    var item_a = new BuyItemInfo();
-                    item_a.ProductInfo = item;
-                    item_a.ProductPermission = item_info;
-                    if (item_info.IsExpired)
+                    var boughtItem = new BuyItemInfo();
+                    boughtItem.ProductInfo = item;
+                    boughtItem.ProductPermission = permission;
+                    if (permission.IsExpired)
                     {
-                        item_a.ItemActivatedState = ActivatedState.Expired;
+                        boughtItem.ItemActivatedState = ActivatedState.Expired;
                     }
                     else
                     {
                         // Incremented on the worker thread, so the setter raises PropertyChanged
                         // off the UI thread.
                         ActivatedCount++;
-                        item_a.ItemActivatedState = ActivatedState.Activated;
+                        boughtItem.ItemActivatedState = ActivatedState.Activated;
                     }
 
                     this.SynchronizeInvoke(() => 
                     { 
-                        BuyItems.Add(item_a);
+                        BuyItems.Add(boughtItem);
                         CollectionViewSource.GetDefaultView(BuyItems).SortDescriptions.Add(new SortDescription("ProductInfo.ProductName[en]", ListSortDirection.Ascending));
                     });
                 }
 
                 // A failed permission refresh overrides the count with -1, after any activated
                 // items have already been counted from the cached permissions.
-                if (!bRet)
+                if (!refreshed)
                 {
                     ActivatedCount = -1;
                 }

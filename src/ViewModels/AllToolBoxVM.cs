@@ -88,8 +88,8 @@ namespace AlnoTra.ViewModels
             // still on disk. Otherwise the click falls through to the download path.
             if (localInfo != null && File.Exists(localInfo.LaunchPath))
             {
-                var downloadPath = CurrentLangSubProductName(ri);
-                var isStart = SubProgressHelper.StartSubProgress(localInfo.LaunchPath, downloadPath,
+                var itemName = CurrentLangSubProductName(ri);
+                var isStart = SubProgressHelper.StartSubProgress(localInfo.LaunchPath, itemName,
                     ri.ProductName[LanguageHelper.Instance.CurrentLanguage.Info.LanguageCode]);
                 GaHelper.StartProgramRecomand(ri.ProductName[LanguageHelper.Instance.CurrentLanguage.Info.LanguageCode]);
                 item.State = ItemState.Starting;
@@ -171,7 +171,7 @@ namespace AlnoTra.ViewModels
         private void GoScrollEnd(object obj)
         {
             var scrollViewer = obj as ScrollViewer;
-            if (scrollViewer == null) { return; };
+            if (scrollViewer == null) { return; }
             // Jumping to the end selects tab index 3.
             SelectedTabIndex = 3;
             scrollViewer.ScrollToBottom();
@@ -234,11 +234,11 @@ namespace AlnoTra.ViewModels
                         });
                 }
             }
-            foreach (var dic in dictionary)
+            foreach (var group in dictionary)
             {
                 var catTypesInfo = new AllToolBoxsInfo();
-                catTypesInfo.Type = dic.Key;
-                catTypesInfo.Items = dic.Value;
+                catTypesInfo.Type = group.Key;
+                catTypesInfo.Items = group.Value;
                 // The localized title is looked up by the enum name of the category.
                 catTypesInfo.Title = LanguageService.Find(catTypesInfo.Type.ToString()).Text;
                 AllToolBoxsInfos.Add(catTypesInfo);
@@ -246,7 +246,7 @@ namespace AlnoTra.ViewModels
            // Bool keys sort descending, so true comes first. The groups end up as unlock, repair,
            // transfer, recovery, other. LINQ ordering is stable, so any group matching none of
            // these keeps its insertion order at the end.
-           AllToolBoxsInfos = new ObservableCollection<AllToolBoxsInfo>(AllToolBoxsInfos.OrderByDescending(p => p.Type == CatType.Phone_Unlock).ThenByDescending(k => k.Type == CatType.System_Repair).ThenByDescending(q => q.Type == CatType.Data_Transfer_Management).ThenByDescending(m => m.Type == CatType.Data_Recovery).ThenByDescending(n => n.Type == CatType.Other_Tools));
+           AllToolBoxsInfos = new ObservableCollection<AllToolBoxsInfo>(AllToolBoxsInfos.OrderByDescending(p => p.Type == CatType.Phone_Unlock).ThenByDescending(p => p.Type == CatType.System_Repair).ThenByDescending(p => p.Type == CatType.Data_Transfer_Management).ThenByDescending(p => p.Type == CatType.Data_Recovery).ThenByDescending(p => p.Type == CatType.Other_Tools));
 
         }
 

@@ -45,12 +45,12 @@ namespace AlnoTra.ViewModels
                 case ItemState.StartFaile:
                     break ;
                 case ItemState.InstallSuccessed:
-                    var ri = (ProductInfo)item.ProductInfo ;
+                    var ri = item.ProductInfo ;
                     
                     var installedInfo = InstalledInfoMgr.Instance.GetInstalledInfo(item.Pid) ;
-                    var needUpload =SubProgressHelper.StartSubProgress(installedInfo.LaunchPath, CurrentLangSubProductName(ri), ri.ProductName[LanguageEnum.English.ToString()]) ;
+                    var started =SubProgressHelper.StartSubProgress(installedInfo.LaunchPath, CurrentLangSubProductName(ri), ri.ProductName[LanguageEnum.English.ToString()]) ;
                     GaHelper.StartProgramRecomand(ri.ProductName[LanguageEnum.English.ToString()]) ;
-                    if (!needUpload)
+                    if (!started)
                     {
                         GAManager.Instance.SendGAReportAsyn(GAction.Damaged_start, $"{ri.ProductName[LanguageEnum.English.ToString()]}") ;
                     }
@@ -86,14 +86,12 @@ namespace AlnoTra.ViewModels
 
         protected string CurrentLangSubProductName(ProductInfo ri)
         {
-            var tmp = string.Empty ;
             if (ri == null)
-                return tmp ;
+                return string.Empty ;
             // Falls back to English when no current language is set, and again when the product
             // has no name in that language.
             var langVer = LanguageHelper.Instance.CurrentLanguage?.Info.LanguageCode ?? LanguageEnum.English.ToString() ;
-            tmp = ri.ProductName.ContainsKey(langVer) ? ri.ProductName[langVer] : ri.ProductName[LanguageEnum.English.ToString()] ;
-            return tmp ;            
+            return ri.ProductName.ContainsKey(langVer) ? ri.ProductName[langVer] : ri.ProductName[LanguageEnum.English.ToString()] ;            
         }
         
     }

@@ -33,7 +33,7 @@ namespace AlnoTra.ViewModels
         public DelegateCommand<object> ExecuteClickButton => new DelegateCommand<object>(OnButtonClick);
         private void OnButtonClick(object obj)
         {
-            RecommendItem item = (obj as RecommendItem);
+            RecommendItem item = obj as RecommendItem;
             if (item == null)
                 return;
             StartItem(item);
@@ -41,14 +41,14 @@ namespace AlnoTra.ViewModels
 
         private void StartItem(RecommendItem item)
         {
-            ProductInfo ri = item.ProductInfo as ProductInfo;
-            InstalledInfo ii = InstalledInfoMgr.Instance.GetInstalledInfo(ri.Pid);
+            ProductInfo ri = item.ProductInfo;
+            InstalledInfo installedInfo = InstalledInfoMgr.Instance.GetInstalledInfo(ri.Pid);
             // An installed product with an empty LaunchPath is treated as not installed and goes
             // to the download path.
-            if (ii != null && !string.IsNullOrEmpty(ii.LaunchPath))
+            if (installedInfo != null && !string.IsNullOrEmpty(installedInfo.LaunchPath))
             {
                 string itemName = CurrentLangSubProductName(ri);
-                bool started = SubProgressHelper.StartSubProgress(ii.LaunchPath, itemName, ri.ProductName["en"]);
+                bool started = SubProgressHelper.StartSubProgress(installedInfo.LaunchPath, itemName, ri.ProductName["en"]);
                 GaHelper.StartProgramRecomand(ri.ProductName["en"]);
                 // Damaged_start is sent only when the launch fails; the Start_product and
                 // Start_position events below are sent either way.
@@ -74,7 +74,7 @@ namespace AlnoTra.ViewModels
         private void OnDownload(BaseItem item)
         {
             DownloadAndInstallMgr.Instance.StartDownload(item);
-            GAManager.Instance.SendGAReportAsyn(GAction.Download_product, (item.ProductInfo as ProductInfo).ProductName["en"]);
+            GAManager.Instance.SendGAReportAsyn(GAction.Download_product, item.ProductInfo.ProductName["en"]);
             GAManager.Instance.SendGAReportAsyn(GAction.Download_position, "Download");
         }
 
@@ -85,7 +85,7 @@ namespace AlnoTra.ViewModels
             // shows progress before the lookup starts.
             Task.Factory.StartNew(() =>
             {
-                ProductInfo ri = item.ProductInfo as ProductInfo;
+                ProductInfo ri = item.ProductInfo;
                 string url = GetKitDownloadsMgr.Instance.GenerateURL(ri.Pid);
                 if (string.IsNullOrEmpty(url))
                 {

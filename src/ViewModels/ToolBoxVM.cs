@@ -82,28 +82,26 @@ namespace AlnoTra.ViewModels
             this.SourceView.SortDescriptions.Add(new SortDescription("ProductInfo.Index", ListSortDirection.Ascending));
             this.SourceView.SortDescriptions.Add(new SortDescription("ProductInfo.Sort2", ListSortDirection.Descending));
             SourceView.Filter = FilterItem;
-            var info = ProductPermissionInfoMgr.Instance;
             // Paired with the unsubscribe in OnWindowUnloaded; a load without an unload would
             // leave the singleton holding this view model.
-            info.RefreshPermissionDoned += OnRefreshPermissionDoned;
+            ProductPermissionInfoMgr.Instance.RefreshPermissionDoned += OnRefreshPermissionDoned;
             GAManager.Instance.SendGAReportAsyn(GAction.My_Tools, null);
         }
 
         protected override void OnWindowUnloaded()
         {
             base.OnWindowUnloaded();
-            var info = ProductPermissionInfoMgr.Instance;
-            info.RefreshPermissionDoned -= OnRefreshPermissionDoned;
+            ProductPermissionInfoMgr.Instance.RefreshPermissionDoned -= OnRefreshPermissionDoned;
         }
 
         /// <summary>
         /// An item passes when it is activated or installed; any other object passed here makes
-        /// obVm null and throws.
+        /// item null and throws.
         /// </summary>
         public bool FilterItem(object obj)
         {
-            var obVm = obj as ToolBoxItem;
-            if (obVm.IsActivation == ActivatedState.Activated || obVm.IsInstall == true)
+            var item = obj as ToolBoxItem;
+            if (item.IsActivation == ActivatedState.Activated || item.IsInstall == true)
             {
                 return true;
             }
@@ -271,7 +269,7 @@ namespace AlnoTra.ViewModels
 
             // Flags may change from install-completed callbacks, so the refresh is marshalled to
             // the UI thread; SourceView is null before the window loads.
-            System.Windows.Application.Current.Dispatcher.Invoke(() => 
+            Application.Current.Dispatcher.Invoke(() => 
             {
                 this.SourceView?.Refresh();
 
@@ -280,27 +278,26 @@ namespace AlnoTra.ViewModels
 
         protected void UpdateActivationState()
         {
-            var PermissionInfos = ProductPermissionInfoMgr.Instance.ProductPermissionInfos;
+            var permissionInfos = ProductPermissionInfoMgr.Instance.ProductPermissionInfos;
             foreach (var item in ToolBoxItems)
             {
                 // ProductId is a string; values that fail to parse become 0 and match only an item
                 // whose Pid is 0.
-                var findPe = PermissionInfos.Find(p =>
+                var permission = permissionInfos.Find(p =>
                 {
-                    int productId = 0;
-                    int.TryParse(p.ProductId, out productId);
+                    int.TryParse(p.ProductId, out int productId);
                     return productId == item.Pid;
                 });
-                if (findPe == null)
+                if (permission == null)
                 {
                     item.IsActivation = ActivatedState.Inactivated;
                 }
                 else
                 {
-                    item.IsActivation = findPe == null ? ActivatedState.Inactivated : ActivatedState.Activated;
+                    item.IsActivation = ActivatedState.Activated;
                 }
             }
-            System.Windows.Application.Current.Dispatcher.Invoke(() => 
+            Application.Current.Dispatcher.Invoke(() => 
             {
                 this.SourceView?.Refresh();
             });
