@@ -155,13 +155,13 @@ namespace AlnoTra.ViewModels
 				LogHelper.WriteLog("Launch init failed", ex);
 			}
 			_processWeight = 100;
-			double t = (DateTime.Now - startTime).TotalMilliseconds;
-			double t1 = 3000;
+			double elapsed = (DateTime.Now - startTime).TotalMilliseconds;
+			double minimumShown = 3000;
 			// Keeps the screen up at least 3000 ms in total. If setup took 1200 ms, it sleeps
 			// another 1800 ms.
-			if (t < t1)
+			if (elapsed < minimumShown)
 			{
-				Thread.Sleep((int)(t1 - t));
+				Thread.Sleep((int)(minimumShown - elapsed));
 			}
 			// The window is closed through the dispatcher, and the timer is stopped first so no
 			// tick follows.

@@ -216,8 +216,8 @@ namespace AlnoTra.ViewModels
 
             //banner init
             bool isLoaded = true;
-            int ntype = (int)AdvertisementHelper.GetCurWindow();
-            var lst = BannerMgr.Instance.GetBannerItems(ntype);
+            int pid = (int)AdvertisementHelper.GetCurWindow();
+            var lst = BannerMgr.Instance.GetBannerItems(pid);
             var banners = new ObservableCollection<BannerItem>();
             lst.ForEach(x => banners.Add(x));
 
@@ -245,7 +245,7 @@ namespace AlnoTra.ViewModels
             
             InitRegister();
             InitData();
-            FeedBackCommonHeplers.FeedBackInitTheme();
+            FeedBackInitTheme();
 
             Navigate.NavigateTo(PageToken.Home);
             // The handler is removed before it is added. A window that loads more than once then
@@ -294,13 +294,13 @@ namespace AlnoTra.ViewModels
 
             LanguageHelper.Instance.ChangeLanguage(languageItem.Info);
             //Banner language changed
-            int ntype = (int)AdvertisementHelper.GetCurWindow();
+            int pid = (int)AdvertisementHelper.GetCurWindow();
 
             // Banners are read again after the language switch. The same all-items-have-LoadFn
             // rule applies, and the method returns early so the old banners stay when any item
             // lacks one.
             var banners = new ObservableCollection<BannerItem>();
-            var bannerlst = BannerMgr.Instance.GetBannerItems(ntype);
+            var bannerlst = BannerMgr.Instance.GetBannerItems(pid);
             bannerlst.ForEach(x => banners.Add(x));
             foreach (var item in banners)
             {
@@ -348,7 +348,7 @@ namespace AlnoTra.ViewModels
         {
             // The empty string concatenation turns the profile ID into the report label.
             GAManager.Instance.SendGAReportAsyn(GAction.Support, TSConfiguration.Galtanix_TransferLIne_ProfileID + "");
-            LinkHelper.Link(PidEnum.Galtanix_Transfer_Line, MainAssemblyHelper.IsNXZ ? ProductLinkType.Help_center_nxz : ProductLinkType.Help_center);
+            LinkHelper.Link(PidEnum.Galtanix_Transfer_Line, IsNXZ ? ProductLinkType.Help_center_nxz : ProductLinkType.Help_center);
         }
 
         private void OnOrderFAQ()
@@ -365,7 +365,7 @@ namespace AlnoTra.ViewModels
         private void OnFaceback()
         {
             GAManager.Instance.SendGAReportAsyn(GAction.Feedback, TSConfiguration.Galtanix_TransferLIne_ProfileID + "");
-            FeedBackCommonHeplers.ShowFeedBackDialog();
+            ShowFeedBackDialog();
         }
 
         private void OnLookLog()
@@ -436,17 +436,16 @@ namespace AlnoTra.ViewModels
                 
                     GAManager.Instance.SendGAReportAsyn(GAction.Update_popup, nameof(OnCheckUpdateDoneEventHandle));
 
-                    Action action = () => DialogMgr.ShowDialog(new UpdateDialog
+                    DialogMgr.ShowDialog(new UpdateDialog
                     {
                         Owner = Application.Current.MainWindow
                     });
-                    action();
                 });
             }
         }
         private void InitRegister()
         {
-            CommonRegister.Helpers.CommonUrlAction.RegisterStateChangedAction += OnRegisterStateChanged;
+            CommonUrlAction.RegisterStateChangedAction += OnRegisterStateChanged;
             // The handler is attached before the initial state is read, so a change between the
             // two steps is not lost.
             IsRegistered = Utils.IsRegisted();
@@ -504,14 +503,14 @@ namespace AlnoTra.ViewModels
         }
         private void OnClickBannerExecute(ReportCurrentIndexEventArgs e)
         {
-            BannerItem b;
+            BannerItem banner;
             if (e != null)
             {
                 // A negative index passes this test and fails on the indexer. Indexes past the end
                 // throw a plain Exception.
                 if (e.Index < BannerItems.Count)
                 {
-                    b = BannerItems[e.Index];
+                    banner = BannerItems[e.Index];
                 }
                 else
                 {
@@ -525,13 +524,13 @@ namespace AlnoTra.ViewModels
 
             // Only URLs longer than 10 characters are opened. The reports below are sent either
             // way.
-            if (b?.ADUrl?.Length > 10)
+            if (banner?.ADUrl?.Length > 10)
             {
-                Process.Start(b.ADUrl);
+                Process.Start(banner.ADUrl);
             }
 
             string urllocation;
-            if (b.sort == 0)
+            if (banner.sort == 0)
             {
                 urllocation = "Home";
             }
@@ -540,12 +539,12 @@ namespace AlnoTra.ViewModels
                 urllocation = "Tools";
             }
             //Banner categories and positions  
-            int location = b.sort == 0 ? 1 : b.sort;
+            int location = banner.sort == 0 ? 1 : banner.sort;
 
-            string urlReport = $"{location}_{urllocation}_{b.ADUrl?.Replace('&', '_')}";
+            string urlReport = $"{location}_{urllocation}_{banner.ADUrl?.Replace('&', '_')}";
 
-            GAManager.Instance.SendGAReportAsyn(GAction.Banner_link, b.ADUrl);
-            GAManager.Instance.SendGAReportAsyn(GAction.Banner_sort, b.sort.ToString());
+            GAManager.Instance.SendGAReportAsyn(GAction.Banner_link, banner.ADUrl);
+            GAManager.Instance.SendGAReportAsyn(GAction.Banner_sort, banner.sort.ToString());
             GAManager.Instance.SendGAReportAsyn(GAction.Banner_default, urlReport);
         }
         
@@ -553,8 +552,8 @@ namespace AlnoTra.ViewModels
         {
             //Banner Init
             var banners = new ObservableCollection<BannerItem>();
-            int ntype = (int)AdvertisementHelper.GetCurWindow();
-            var bannerlst = BannerMgr.Instance.GetBannerItems(ntype);
+            int pid = (int)AdvertisementHelper.GetCurWindow();
+            var bannerlst = BannerMgr.Instance.GetBannerItems(pid);
             bannerlst.ForEach(x => banners.Add(x));
 
             // The same rule as at load applies: a banner without a LoadFn keeps the current

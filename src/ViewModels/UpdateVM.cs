@@ -252,16 +252,16 @@ namespace AlnoTra.ViewModels
         protected void OnCheckDown()
         {
             _downloadInfos = UpdateItems.Where(_ => _ != null && _.IsCheck).ToList();
-            IsCheckBox = _downloadInfos.Count == 0 ? false : true;
+            IsCheckBox = _downloadInfos.Count != 0;
         }
 
         protected void OnDownloadUpdatePackage()
         {
 
-            string saveFilePath = AlnoTra.Helpers.LogHelper.GetLogUpdateFileFolder();
+            string saveFilePath = LogHelper.GetLogUpdateFileFolder();
             string saveFolder;
             _downloadInfos = UpdateItems.Where(_ => _ != null && _.IsCheck).ToList();
-            AlnoTra.Helpers.LogHelper.WriteLog(string.Format("Resource 65: update count {0}", _downloadInfos.Count));
+            LogHelper.WriteLog(string.Format("Resource 65: update count {0}", _downloadInfos.Count));
             if (_downloadInfos.Count == 0)
                 return;
             State = UpdaterState.Downloading;
@@ -335,14 +335,14 @@ namespace AlnoTra.ViewModels
                 {
                     GaHelper.DownloadSizeAndTime(GAction.Download_fail_amount_update, _saveFolder);
                 });
-                DownloadManager mObj = obj as DownloadManager;
+                DownloadManager downloadMgr = obj as DownloadManager;
                 App.Current.Dispatcher.Invoke(() =>
                 {
-                    GAManager.Instance.SendGAReportAsyn(GAction.Download_fail_product_update, mObj != null ? Path.GetFileName(mObj.DownloadedFilePath) : string.Empty);
+                    GAManager.Instance.SendGAReportAsyn(GAction.Download_fail_product_update, downloadMgr != null ? Path.GetFileName(downloadMgr.DownloadedFilePath) : string.Empty);
                 });
                 App.Current.Dispatcher.Invoke(() =>
                 {
-                    GaHelper.UploadDownloadFail(GAction.Download_fail_update, args?.ErrorCode ?? 0);
+                    GaHelper.UploadDownloadFail(GAction.Download_fail_update, args.ErrorCode);
                 });
                 return;
             }
@@ -403,7 +403,7 @@ namespace AlnoTra.ViewModels
             _installingWeight = 0;
             _installingRange = 500 * 100.0 / (30000 * infos.Count);
 
-            System.Timers.Timer timer = new System.Timers.Timer(500);
+            Timer timer = new Timer(500);
             timer.Elapsed += OnTimer;
             timer.Start();
             var reStartPro = new List<UpdateInstallInfo>();
@@ -411,7 +411,7 @@ namespace AlnoTra.ViewModels
             Task.Factory.StartNew(() =>
             {
                 string jsonPath = StartupParameterHelper.Instance.ConfigPath;
-                jsonPath = Path.Combine(jsonPath, Constants.Values.UpdateJsonFile);
+                jsonPath = Path.Combine(jsonPath, Values.UpdateJsonFile);
                 UpdateInstallInfoMgr.Instance.InitConfig(jsonPath);
                 var installInfos = UpdateInstallInfoMgr.Instance.InstallInfos;
                 foreach (var info in installInfos)
@@ -451,11 +451,11 @@ namespace AlnoTra.ViewModels
                 {
                     foreach (var info in reStartPro)
                     {
-                        AlnoTra.Helpers.GaHelper.StartProgramRecomand(info.StartName);
+                        GaHelper.StartProgramRecomand(info.StartName);
                         SubProgressHelper.StartSubProgress(info.LaunchPath, info.ProductName, info.StartName);
                     }
                 });
-                AlnoTra.Helpers.GaHelper.InstallResult(GAction.Install_success_update, Path.GetDirectoryName(infos[0].Package));
+                GaHelper.InstallResult(GAction.Install_success_update, Path.GetDirectoryName(infos[0].Package));
                 App.Current.Dispatcher.Invoke(() => Application.Current.Shutdown());
 
             }).ContinueWith(p => { timer.Dispose(); });
@@ -495,13 +495,12 @@ namespace AlnoTra.ViewModels
                     info.Package = Path.Combine(saveFloder, Path.GetFileName(item.Download));
                     string ultProPath = SubProcessMgr.GetToolKitRootPath();
                     info.Target = Path.Combine(ultProPath, product.ProductName[Values.ENUS]);
-                    InstalledInfo launchPath = InstalledInfoMgr.Instance.GetInstalledInfo(product.Pid);
-                    if(launchPath != null && !string.IsNullOrEmpty(launchPath.LaunchPath))
+                    InstalledInfo installedInfo = InstalledInfoMgr.Instance.GetInstalledInfo(product.Pid);
+                    if(installedInfo != null && !string.IsNullOrEmpty(installedInfo.LaunchPath))
                     {
-                        info.LaunchPath = launchPath.LaunchPath;
+                        info.LaunchPath = installedInfo.LaunchPath;
                     }
-                    string subProductNAme = CurrentLangSubProductName(product);
-                    info.ProductName = subProductNAme;
+                    info.ProductName = CurrentLangSubProductName(product);
                     info.StartName = InstalledInfoMgr.Instance.GetExeFileName(InstalledInfoMgr.Instance.GetNetFrameCheckPath(product.ProductName[Values.ENUS]));
                     infos.Add(info);
                 }
@@ -530,7 +529,7 @@ namespace AlnoTra.ViewModels
         protected void OnPrepareInstall()
         {
             string path = Path.Combine(StartupParameterHelper.Instance.GalvirelToolkitPath, Values.UpdateJsonNAME);
-            var products = AlnoTra.Manager.ProductInfoMgr.Instance.RecommendInfos;
+            var products = ProductInfoMgr.Instance.RecommendInfos;
             var infos = AssembleInstallData(_downloadInfos, products, _saveFolder);
             string ultJson = JsonConvert.SerializeObject(infos);
 
@@ -542,7 +541,7 @@ namespace AlnoTra.ViewModels
             string args = (string)Local.Strings.GetThirdParty("_73") +
                           $"{StartupParameterHelper.Instance.GalvirelToolkitPath}{Values.CurCMD}"
                           + (string)Local.Strings.GetThirdParty("_72") +
-                          $"{StartupParameterHelper.Instance.ConfigPath}{Values.ParamSplit}" + System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
+                          $"{StartupParameterHelper.Instance.ConfigPath}{Values.ParamSplit}" + Assembly.GetExecutingAssembly().GetName().Name;
 
             IOHelper.WriteFile(path, ultJson);
             process.StartInfo = new ProcessStartInfo(saveFile, args);
