@@ -49,10 +49,10 @@ namespace AlnoTra.Helper
                     {
                         list.Add(item as T);
                     }
-                    int count = VisualTreeHelper.GetChildrenCount(item as DependencyObject);
+                    int count = VisualTreeHelper.GetChildrenCount(dependencyObj);
                     for (int i = 0; i < count; ++i)
                     {
-                        queue.Enqueue(VisualTreeHelper.GetChild(item as DependencyObject, i));
+                        queue.Enqueue(VisualTreeHelper.GetChild(dependencyObj, i));
                     }
                 }
             }
@@ -80,10 +80,10 @@ namespace AlnoTra.Helper
                         item = value as T;
                         break;
                     }
-                    int count = VisualTreeHelper.GetChildrenCount(value as DependencyObject);
+                    int count = VisualTreeHelper.GetChildrenCount(dependencyObj);
                     for (int i = 0; i < count; ++i)
                     {
-                        queue.Enqueue(VisualTreeHelper.GetChild(value as DependencyObject, i));
+                        queue.Enqueue(VisualTreeHelper.GetChild(dependencyObj, i));
                     }
                 }
             }
@@ -126,7 +126,7 @@ namespace AlnoTra.Helper
                     {
                         list.Add(item as T);
                     }
-                    foreach (var subItem in LogicalTreeHelper.GetChildren(item as DependencyObject))
+                    foreach (var subItem in LogicalTreeHelper.GetChildren(dependencyObj))
                     {
                         queue.Enqueue(subItem);
                     }
@@ -156,7 +156,7 @@ namespace AlnoTra.Helper
                         break;
                     }
 
-                    foreach (var subItem in LogicalTreeHelper.GetChildren(value as DependencyObject))
+                    foreach (var subItem in LogicalTreeHelper.GetChildren(dependencyObj))
                     {
                         queue.Enqueue(subItem);
                     }

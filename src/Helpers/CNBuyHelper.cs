@@ -27,7 +27,7 @@ namespace AlnoTra.Helpers
             // purchase code can report through them.
             LoggerManager.SetLogger(new Logger());
             GAWrapperManager.SetGAWrapper(new CommonGAImpl());
-            RegisterWrapperManager.SetRegisterWrapper(new Manager.RegisterManager());
+            RegisterWrapperManager.SetRegisterWrapper(new RegisterManager());
             ProductManager.ProductID = TSCommon.Singleton.SingleInfoProvider.GetInstance().GetCurrentProductID();
 
             // The relative URI resolves against the application base, so the image file must ship
@@ -38,7 +38,7 @@ namespace AlnoTra.Helpers
 
             // UniformToFill crops rather than letting the banner leave empty bands when the window
             // width changes.
-            BannerManager.Banner = new System.Windows.Controls.Image()
+            BannerManager.Banner = new Image()
             {
                 Source = topImg,
                 Stretch = Stretch.UniformToFill,
@@ -47,7 +47,7 @@ namespace AlnoTra.Helpers
 
             // The resource may be absent, so a null result is skipped; Freeze makes it read-only
             // and usable across threads.
-            System.Windows.Media.ImageSource topimage = (System.Windows.Media.ImageSource)Application.Current.TryFindResource("RenlaVia_mac_wps");
+            ImageSource topimage = (ImageSource)Application.Current.TryFindResource("RenlaVia_mac_wps");
             if (topimage != null)
             {
                 topimage.Freeze();

@@ -24,16 +24,16 @@ namespace AlnoTra.Helpers
             ProductInfo toolkit = new ProductInfo();
             toolkit.SetValue("Android Toolkit",System.Reflection.Assembly.GetExecutingAssembly());
             toolkit.SetValue("Android_toolkit_setup_", System.Reflection.Assembly.GetExecutingAssembly());
-            toolkit.SetValue(CommonRegister.Tag.Constant.ProductCodeKey, Tag.Constant.ProductCode1);
+            toolkit.SetValue(Tag.Constant.ProductCodeKey, Tag.Constant.ProductCode1);
             toolkit.SetValue(Tag.Constant.UpdateCheckVersionUrl, "https://download.toolkit.example/toolkit_android.json");
-            toolkit.SetValue(CommonRegister.Tag.Constant.ProductFolder, AppPathHelper.Instance.ProductDocumentsPath);
+            toolkit.SetValue(Tag.Constant.ProductFolder, AppPathHelper.Instance.ProductDocumentsPath);
 
             // Seeds the translation language from the current culture before any handlers run;
             // OnLanguageChanged keeps it current afterwards.
             TranslationSource.Instance.DefaultLanguage = CultureInfoHelper.Instance.GetCulture().Name;
-            LanguageManager.Instance.LanguageChanged += new EventHandler<TS.Language.LanguageChangedEventArgs>(OnLanguageChanged);
+            LanguageManager.Instance.LanguageChanged += new EventHandler<LanguageChangedEventArgs>(OnLanguageChanged);
             ProductPermissionInfoMgr.Instance.RefreshPermissionDoned += OnRefreshPermissionDoned;
-            Constant.StrOfficalUrl = CommonRegister.Helpers.NewRegisterBuyHelper.OutsideDomain;
+            Constant.StrOfficalUrl = NewRegisterBuyHelper.OutsideDomain;
             InitReigsterEvent();
             InitBanner();
             InitWithToolkit();
@@ -146,7 +146,7 @@ namespace AlnoTra.Helpers
             };
         }
 
-        protected static void OnLanguageChanged(object sender, TS.Language.LanguageChangedEventArgs args)
+        protected static void OnLanguageChanged(object sender, LanguageChangedEventArgs args)
         {
             TranslationSource.Instance.DefaultLanguage = args.NewCulture.Name;
         }
@@ -201,13 +201,13 @@ namespace AlnoTra.Helpers
             // ShowAccountCenterAction, owned by the main window.
             CommonUrlAction.ShowAccountCenterAction = () =>
             {
-                AccountCenterDialog info = new AccountCenterDialog();
-                info.Owner = App.Current.MainWindow;
-                DialogMgr.ShowDialog(info);
+                AccountCenterDialog dialog = new AccountCenterDialog();
+                dialog.Owner = App.Current.MainWindow;
+                DialogMgr.ShowDialog(dialog);
             };
         }
 
-        private static System.Timers.Timer _jumpTimer;
+        private static Timer _jumpTimer;
         public static Action ChangeAccountAction = null;
     }
 }

@@ -50,14 +50,14 @@ namespace AlnoTra.Helpers
                 string modelname = "modelname";
 
 
-                string category2 = null;
+                string integration;
                 if (CommonRegister.Utils.NetUtil.IsAutoRegister())
                 {
-                    category2 = "integrated";
+                    integration = "integrated";
                 }
                 else
                 {
-                    category2 = "non_integrated";
+                    integration = "non_integrated";
                 }
 
                 // The buy flag and OS tag are cached after the first call, so later config changes
@@ -91,7 +91,7 @@ namespace AlnoTra.Helpers
                 string optionvalue = _isBuyVersion + "," + email + ": " + purchaseemail + "," + devicemodel + ": " + modelname + "," + deviceupdated + ": " + "no" +
                     "," + currentversion + ": " + TS.Common.Helper.ConfigHelper.GetAppConfig("AppVersion") + "," + computerinformation + ": " + _isComputerInformation;
 
-                GA4Helper.GetInstance().SendEvent(ga4, intPid, category2, action, label, optionvalue, "");
+                GA4Helper.GetInstance().SendEvent(ga4, intPid, integration, action, label, optionvalue, "");
 
             }
             catch (Exception)

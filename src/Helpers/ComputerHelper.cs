@@ -38,9 +38,8 @@ namespace AlnoTra.Helpers
                     // Caption is split on spaces and the words 2 and 3 after "Windows" are kept,
                     // e.g. "Microsoft Windows 10 Pro" gives "Windows 10 Pro"; a caption with fewer
                     // than four words throws IndexOutOfRange, which the catch below does not handle.
-                    var arr = os.ToString().Split(' ');
-                    var osType = string.Format("{0} {1} {2}", "Windows", arr[2], arr[3]);
-                    return osType;
+                    var words = os.ToString().Split(' ');
+                    return string.Format("{0} {1} {2}", "Windows", words[2], words[3]);
                 }
 
                 // Empty when WMI returns no operating system row.
@@ -75,7 +74,7 @@ namespace AlnoTra.Helpers
                     return string.Format("{0} {1}", "Windows", bit);
                 }
             }
-            catch (System.Management.ManagementException)
+            catch (ManagementException)
             {
                 return "Windows";
             }

@@ -75,27 +75,27 @@ namespace AlnoTra.Helpers
                 {
                     // An empty path opens the running executable's own config file, not the file
                     // set by SetConfigPath.
-                    Configuration cfa = ConfigurationManager.OpenExeConfiguration(string.Empty);
+                    Configuration config = ConfigurationManager.OpenExeConfiguration(string.Empty);
 
-                    var key = cfa.AppSettings.Settings.AllKeys;
+                    var keys = config.AppSettings.Settings.AllKeys;
 
-                    var isNew = false;
-                    for (int i = 0; i < key.Length; i++)
+                    var exists = false;
+                    for (int i = 0; i < keys.Length; i++)
                     {
-                        if (key[i].Equals(newKey))
+                        if (keys[i].Equals(newKey))
                         {
-                            isNew = true;
+                            exists = true;
                             break;
                         }
                     }
                    
                     // An existing key is removed before Add, because Add on a key that already
                     // exists appends to its value instead of replacing it.
-                    if (isNew)
-                        cfa.AppSettings.Settings.Remove(newKey);
-                    cfa.AppSettings.Settings.Add(newKey, newValue);
+                    if (exists)
+                        config.AppSettings.Settings.Remove(newKey);
+                    config.AppSettings.Settings.Add(newKey, newValue);
 
-                    cfa.Save(ConfigurationSaveMode.Modified);
+                    config.Save(ConfigurationSaveMode.Modified);
 
                     // Refreshing the section makes the next AppSettings read load the saved value
                     // instead of a cached one.

@@ -20,11 +20,11 @@ namespace AlnoTra.Helpers
         {
             try
             {
-                var regPath = Path.Combine(Path.Combine(_currentDir.Parent.FullName, subProName), @"sp_flash_tool\SP_Flash_Tool.exe");
+                var targetFileName = Path.Combine(Path.Combine(_currentDir.Parent.FullName, subProName), @"sp_flash_tool\SP_Flash_Tool.exe");
                 // Nothing is copied when the source is missing, and an existing target is
                 // overwritten. Errors such as a missing target folder are logged, not thrown.
                 if (File.Exists(sourceFileName))
-                    File.Copy(sourceFileName, regPath, true);
+                    File.Copy(sourceFileName, targetFileName, true);
             }
             catch (Exception ex)
             {

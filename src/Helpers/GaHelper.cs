@@ -14,12 +14,12 @@ namespace AlnoTra.Helpers
 {
     class GaHelper
     {
-        static List<string> _downloadObjs;
+        static List<string> _startedPrograms;
         static bool _needSendActiveSuccess = false;
 
         static GaHelper()
         {
-            _downloadObjs = new List<string>();
+            _startedPrograms = new List<string>();
             // Runs once, on the first use of GaHelper, so the handler is subscribed a single time
             // for the life of the process.
             ProductPermissionInfoMgr.Instance.RefreshPermissionDoned += OnRefreshPermissionDoned;
@@ -30,11 +30,10 @@ namespace AlnoTra.Helpers
             // One-shot timer: fires once, 30 seconds after the main window loads, to report
             // whether the banner data arrived. Elapsed runs on a thread-pool thread, not the UI
             // thread.
-            Timer aTimer = new Timer(30000);
-            // Hook up the Elapsed event for the timer. 
-            aTimer.Elapsed += OnTimedEvent;
-            aTimer.AutoReset = false;
-            aTimer.Enabled = true;
+            Timer timer = new Timer(30000);
+            timer.Elapsed += OnTimedEvent;
+            timer.AutoReset = false;
+            timer.Enabled = true;
         }
 
         internal static bool NeedSendActiveSuccess
@@ -51,7 +50,7 @@ namespace AlnoTra.Helpers
 
         internal static void UploadDownloadFail(GAction action, int errorCode)
         {
-            var faildReason = string.Empty;
+            string faildReason;
 
             // Each listed error code maps to a fixed reason text, and several codes share one
             // text. Any code not listed is reported as "Other".
@@ -127,25 +126,25 @@ namespace AlnoTra.Helpers
         {
             try
             {
-                DateTime backupDate = DateTime.Now;
+                DateTime now = DateTime.Now;
 
                 FileInfo info = new FileInfo(file);
                 DateTime installDate = info.LastWriteTime;
-                TimeSpan whetherInstall = backupDate - installDate;
+                TimeSpan sinceWritten = now - installDate;
                 // Reports only when the file was written less than one second ago. Otherwise
                 // nothing is sent.
-                if (whetherInstall.TotalSeconds >= 1)
+                if (sinceWritten.TotalSeconds >= 1)
                 {
                     return;
                 }
 
 
-                long Size = info.Length;
+                long size = info.Length;
 
 
                 // The same truncating division applies here. The time is the fractional seconds
                 // since the last write, which is always under 1.
-                string toSend = $"Size(MB): {(Size / 1024 / 1024).ToString("0.00")}, Time(s): {(backupDate - installDate).TotalSeconds}";
+                string toSend = $"Size(MB): {(size / 1024 / 1024).ToString("0.00")}, Time(s): {(now - installDate).TotalSeconds}";
 
                 GAManager.Instance.SendGAReportAsyn(action, toSend);
             }
@@ -165,16 +164,16 @@ namespace AlnoTra.Helpers
                 // The time is measured from process start, not from when the install began. All
                 // files in the folder are summed, whatever their age.
                 DateTime startTime = Process.GetCurrentProcess().StartTime;
-                DateTime backupDate = DateTime.Now;
-                long Size = 0;
+                DateTime now = DateTime.Now;
+                long size = 0;
                 int count = filePaths.Count();
                 for (int i = 0; i < count; i++)
                 {
                     FileInfo info = new FileInfo(filePaths[i]);
-                    Size += info.Length;
+                    size += info.Length;
                 }
                 // The size is truncated to whole megabytes before it is formatted.
-                string toSend = $"Size(MB): {(Size / 1024 / 1024).ToString("0.00")}, Time(s): {(backupDate - startTime).TotalSeconds}";
+                string toSend = $"Size(MB): {(size / 1024 / 1024).ToString("0.00")}, Time(s): {(now - startTime).TotalSeconds}";
 
 
                 GAManager.Instance.SendGAReportAsyn(action, toSend);
@@ -194,19 +193,18 @@ namespace AlnoTra.Helpers
                 NeedSendActiveSuccess = false;
                 try
                 {
-                    var list = ProductPermissionInfoMgr.Instance.ProductPermissionInfos;
-                    var allPids = ProductInfoMgr.Instance.RecommendInfos;
+                    var permissions = ProductPermissionInfoMgr.Instance.ProductPermissionInfos;
+                    var products = ProductInfoMgr.Instance.RecommendInfos;
 
-                    string adString = string.Empty;
+                    string productNames = string.Empty;
 
-                    foreach (var item in list)
+                    foreach (var item in permissions)
                     {
-                        var match = allPids.Find(p =>
+                        var match = products.Find(p =>
                         {
-                            int pid = 0;
                             // A Pid that does not parse becomes 0 and is matched against product
                             // 0.
-                            int.TryParse(item.Pid, out pid);
+                            int.TryParse(item.Pid, out int pid);
                             return p.Pid == pid;
                         });
 
@@ -216,9 +214,9 @@ namespace AlnoTra.Helpers
                         }
                         // Names are joined with a trailing hyphen, e.g. "A-B-". When nothing
                         // matches, an empty string is sent.
-                        adString += $"{match.ProductName[Language.Manager.LanguageConstants.SortName]}-";
+                        productNames += $"{match.ProductName[Language.Manager.LanguageConstants.SortName]}-";
                     }
-                    GAManager.Instance.SendGAReportAsyn(GAction.Active_success, adString);
+                    GAManager.Instance.SendGAReportAsyn(GAction.Active_success, productNames);
                 }
                 catch
                 {
@@ -238,72 +236,71 @@ namespace AlnoTra.Helpers
                 {
                     LogHelper.WriteLog("GetMyToolNum begin");
 
-                    var itemListJson = new List<ToolBoxItem>();
+                    var toolItems = new List<ToolBoxItem>();
                     var permissions = ProductPermissionInfoMgr.Instance.ProductPermissionInfos;
 
                     foreach (var workItem in ProductInfoMgr.Instance.RecommendInfos)
                     {
-                        var TItem = new ToolBoxItem();
-                        TItem.ProductInfo = workItem;
+                        var toolItem = new ToolBoxItem();
+                        toolItem.ProductInfo = workItem;
 
-                        if (InstalledInfoMgr.Instance.GetInstalledInfo(TItem.Pid) != null)
+                        if (InstalledInfoMgr.Instance.GetInstalledInfo(toolItem.Pid) != null)
                         {
-                            TItem.IsInstall = true;
+                            toolItem.IsInstall = true;
                         }
                         else
                         {
-                            TItem.IsInstall = false;
+                            toolItem.IsInstall = false;
                         }
 
                         var permission = permissions.Find(p =>
                         {
-                            int pid = 0;
-                            int.TryParse(p.Pid, out pid);
-                            return pid == TItem.Pid;
+                            int.TryParse(p.Pid, out int pid);
+                            return pid == toolItem.Pid;
                         });
 
                         if (permission == null)
                         {
-                            TItem.IsActivation = ActivatedState.Inactivated;
+                            toolItem.IsActivation = ActivatedState.Inactivated;
                         }
                         else
                         {
-                            TItem.IsActivation = permission.IsExpired ? ActivatedState.Expired : ActivatedState.Actived;
+                            toolItem.IsActivation = permission.IsExpired ? ActivatedState.Expired : ActivatedState.Actived;
                         }
 
-                        itemListJson.Add(TItem);
+                        toolItems.Add(toolItem);
                     }
 
-                    int InstallCount = 0;
-                    int unInstalledCount = 0;
-                    string unInstalledToolNum = string.Empty;
+                    int myToolCount = 0;
+                    int activatedCount = 0;
+                    string activatedToolNames = string.Empty;
 
-                    foreach (var item3 in itemListJson)
+                    foreach (var item in toolItems)
                     {
                         // Tools that are neither installed nor activated are skipped. Every other
                         // tool counts toward MyToolNum, including expired ones.
-                        if (!item3.IsInstall && item3.IsActivation == ActivatedState.Inactivated)
+                        if (!item.IsInstall && item.IsActivation == ActivatedState.Inactivated)
                         {
                             continue;
                         }
 
                         // Only tools with an active licence, whether installed or not, go into the
                         // Login report.
-                        if (item3.IsActivation == ActivatedState.Actived)
+                        if (item.IsActivation == ActivatedState.Actived)
                         {
-                            unInstalledToolNum = unInstalledToolNum + item3.ProductInfo.ProductName[Language.Manager.LanguageConstants.SortName] + "-";
-                            unInstalledCount++;
+                            activatedToolNames = activatedToolNames + item.ProductInfo.ProductName[Language.Manager.LanguageConstants.SortName] + "-";
+                            activatedCount++;
                         }
-                        InstallCount++;
+                        myToolCount++;
                     }
                     bool isLogin = CommonRegister.Manager.DataManager.GetInstance().IsLogin;
 
-                    GAManager.Instance.SendGAReportAsyn(GAction.MyToolNum, InstallCount.ToString());
+                    GAManager.Instance.SendGAReportAsyn(GAction.MyToolNum, myToolCount.ToString());
                     if (isLogin)
                     {
                         // The names and the count are concatenated, e.g. "A-B-2", or just "0" when
                         // there are none.
-                        GAManager.Instance.SendGAReportAsyn(GAction.Login, unInstalledToolNum + unInstalledCount);
+                        GAManager.Instance.SendGAReportAsyn(GAction.Login, activatedToolNames + activatedCount);
                     }
                     LogHelper.WriteLog("GetMyToolNum");
                 });
@@ -321,7 +318,7 @@ namespace AlnoTra.Helpers
                 
 
                // Sends the number of distinct program names recorded by StartProgramRecomand.
-               GAManager.Instance.SendGAReportAsyn(action, $"{_downloadObjs.Count}");
+               GAManager.Instance.SendGAReportAsyn(action, $"{_startedPrograms.Count}");
                 
             }
             catch
@@ -335,13 +332,13 @@ namespace AlnoTra.Helpers
             try
             {
                 // Duplicates are ignored, so each name is counted once per process.
-                if (_downloadObjs.Contains(programeName))
+                if (_startedPrograms.Contains(programeName))
                 {
                     return;
                 }
                 else
                 {
-                    _downloadObjs.Add(programeName);
+                    _startedPrograms.Add(programeName);
                 }
             }
             catch

@@ -16,11 +16,11 @@ namespace AlnoTra.Helpers
         {
             // The search starts at the scroll viewer's first visual child, so the viewer must
             // already have its template applied.
-            DependencyObject vSPnl = VisualTreeHelper.GetChild(scrollViewer, 0);
+            DependencyObject firstChild = VisualTreeHelper.GetChild(scrollViewer, 0);
 
             List<double> listItemsControlHeight = new List<double>();
             List<ItemsControl> listItemsControl = new List<ItemsControl>();
-            FindVisualChild<ItemsControl>(vSPnl, listItemsControl);
+            FindVisualChild<ItemsControl>(firstChild, listItemsControl);
 
             foreach (ItemsControl item in listItemsControl)
             {

@@ -24,7 +24,7 @@ namespace AlnoTra.Helpers
         {
             try
             {
-                var requestMessageContent = new StringContent(@strJson);
+                var requestMessageContent = new StringContent(strJson);
 
                 requestMessageContent.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 HttpClient httpClient = new HttpClient();
@@ -70,7 +70,7 @@ namespace AlnoTra.Helpers
             {
                 HttpClient httpClient = new HttpClient();
                 httpClient.Timeout = new TimeSpan(0, 0, second);
-                return httpClient.GetStringAsync(@url).Result;
+                return httpClient.GetStringAsync(url).Result;
             }
             catch (Exception)
             {

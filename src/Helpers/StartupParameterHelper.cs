@@ -12,17 +12,15 @@ namespace AlnoTra.Helpers
         protected StartupParameterHelper()
         {
             ConfigPath = string.Empty;
-            _serverIpInfo = string.Empty;
+            _galvirelToolkitPath = string.Empty;
         }
 
         #endregion
 
 
         #region Initialize parameter
-        internal void Init(string[] Args)
+        internal void Init(string[] args)
         {
-            var args = Args;
-
             // A later switch of the same kind overrides an earlier one.
             for (int i = 0; i < args.Length; i++)
             {
@@ -45,8 +43,8 @@ namespace AlnoTra.Helpers
                 {
                     // The path is everything after the first colon: "/GalvirelToolkit:C:\x" gives
                     // "C:\x". Without a colon IndexOf returns -1, so the whole argument is kept.
-                    var ipIndex = arg.IndexOf(':');
-                    GalvirelToolkitPath = arg.Substring(ipIndex + 1);
+                    var colonIndex = arg.IndexOf(':');
+                    GalvirelToolkitPath = arg.Substring(colonIndex + 1);
                 }
             }
         }
@@ -74,15 +72,15 @@ namespace AlnoTra.Helpers
         /// <summary>
         /// ToolboxProject startup path
         /// </summary>
-        private string _serverIpInfo;
+        private string _galvirelToolkitPath;
         /// <summary>
         /// ToolboxProject startup path
         /// </summary>
         internal string GalvirelToolkitPath
         {
-            // Backed by _serverIpInfo, which starts as an empty string.
-            get => _serverIpInfo;
-            private set => _serverIpInfo = value;
+            // Starts as an empty string.
+            get => _galvirelToolkitPath;
+            private set => _galvirelToolkitPath = value;
         }
         
 

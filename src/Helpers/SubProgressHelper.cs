@@ -9,18 +9,18 @@ namespace AlnoTra.Helpers
 		public static bool StartSubProgress(string fn, string productName, string productEnName)
 		{
 			// The launch helper sits in the base directory.
-			string text = string.Concat(AppDomain.CurrentDomain.BaseDirectory, "SubProgress");
+			string helperPath = string.Concat(AppDomain.CurrentDomain.BaseDirectory, "SubProgress");
 			LogHelper.WriteLog(string.Concat("productName=", productName));
 			// Files are copied before the path is built, so the helper's data is in place before
 			// launch.
 			CopySPDatHelper.CopySpFile(productEnName);
 			if (!string.IsNullOrEmpty(productName))
 			{
-				text = string.Concat(text, "_", productName, ".exe");
+				helperPath = string.Concat(helperPath, "_", productName, ".exe");
 			}
-			LogHelper.WriteLog(string.Concat("strAppTPath=", text));
+			LogHelper.WriteLog(string.Concat("strAppTPath=", helperPath));
 			Process process = new Process();
-			process.StartInfo.FileName = text;
+			process.StartInfo.FileName = helperPath;
 			process.StartInfo.UseShellExecute = false;
 			process.StartInfo.Arguments = fn;
 			process.StartInfo.CreateNoWindow = false;
