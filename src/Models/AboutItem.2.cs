@@ -5,7 +5,7 @@ namespace AlnoTra.Models
     public class AboutItem : BaseItem
     {
         protected bool _isInstall;
-        protected string _isVersion;
+        protected string _versions;
 
         public bool IsInstall
         {
@@ -24,17 +24,16 @@ namespace AlnoTra.Models
         }
 
         /// <summary>
-        /// Stores into the field named _isVersion; the property name, not the field, is what
-        /// bindings see.
+        /// The property name, not the field, is what bindings see.
         /// </summary>
         public string Versions
         {
-            get { return _isVersion; }
+            get { return _versions; }
             set
             {
-                if (!Equals(_isVersion, value))
+                if (!Equals(_versions, value))
                 {
-                    _isVersion = value;
+                    _versions = value;
                     RaisePropertyChanged("Versions");
                 }
             }

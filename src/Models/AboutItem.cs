@@ -27,18 +27,17 @@ namespace AlnoTra.Models
             }
         }
 
-        protected string _isVersion;
+        protected string _versions;
         /// <summary>
-        /// The backing field keeps its own name; the notification must use the property name
-        /// "Versions" for bindings to update.
+        /// The notification must use the property name "Versions" for bindings to update.
         /// </summary>
         public string Versions
         {
-            get => _isVersion;
+            get => _versions;
             set
             {
-                if (_isVersion!=value)
-                { _isVersion = value;
+                if (_versions!=value)
+                { _versions = value;
                 RaisePropertyChanged("Versions");
                 }
             }

@@ -6,7 +6,7 @@ namespace AlnoTra.Models
     class PidiConParse
     {
         private int pid;
-        private string iCon1;
+        private string icon;
 
         public int Pid
         {
@@ -25,12 +25,12 @@ namespace AlnoTra.Models
         {
             get
             {
-                return iCon1;
+                return icon;
             }
 
             set
             {
-                iCon1 = value;
+                icon = value;
             }
         }
     }
