@@ -66,7 +66,7 @@ namespace AlnoTra.Controls
         {
             get => (bool)SharedHolderB14.tsjMlQ3dj(this, IsHotProperty, SharedHolderB14.Instance);
 
-            set => SlotHolder134.tsjMlQ3dj(this, IsHotProperty, (object)value, SlotHolder134.Instance);
+            set => SlotHolder134.tsjMlQ3dj(this, IsHotProperty, value, SlotHolder134.Instance);
         }
 
         public RecommendButton()
@@ -86,14 +86,14 @@ namespace AlnoTra.Controls
             // Each property is registered with its value type and RecommendButton as owner; the
             // other properties get PropertyMetadata with a null callback, so changes raise no
             // notification and their default is null.
-            ImageUriProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(12284), SharedHolderA89.tsjMlQ3dj(typeof(ImageSource).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata((PropertyChangedCallback)null), SharedHolderB20.Instance);
-            ProductNameProperty = SharedHolderB20.tsjMlQ3dj((string)LookupResource(2282), SharedHolderA89.tsjMlQ3dj(typeof(string).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata((PropertyChangedCallback)null), SharedHolderB20.Instance);
-            DescribeCTProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(12304), SharedHolderA89.tsjMlQ3dj(typeof(ControlTemplate).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata((PropertyChangedCallback)null), SharedHolderB20.Instance);
-            AboutDescribeProperty = SharedHolderB20.tsjMlQ3dj((string)LookupResource(11964), SharedHolderA89.tsjMlQ3dj(typeof(string).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata((PropertyChangedCallback)null), SharedHolderB20.Instance);
-            DescribeProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(11944), SharedHolderA89.tsjMlQ3dj(typeof(string).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata((PropertyChangedCallback)null), SharedHolderB20.Instance);
+            ImageUriProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(12284), SharedHolderA89.tsjMlQ3dj(typeof(ImageSource).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata(null), SharedHolderB20.Instance);
+            ProductNameProperty = SharedHolderB20.tsjMlQ3dj((string)LookupResource(2282), SharedHolderA89.tsjMlQ3dj(typeof(string).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata(null), SharedHolderB20.Instance);
+            DescribeCTProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(12304), SharedHolderA89.tsjMlQ3dj(typeof(ControlTemplate).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata(null), SharedHolderB20.Instance);
+            AboutDescribeProperty = SharedHolderB20.tsjMlQ3dj((string)LookupResource(11964), SharedHolderA89.tsjMlQ3dj(typeof(string).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata(null), SharedHolderB20.Instance);
+            DescribeProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(11944), SharedHolderA89.tsjMlQ3dj(typeof(string).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata(null), SharedHolderB20.Instance);
             // IsHot is the only property here with a non-null default; it starts as false, so an
             // unset button shows as not hot rather than needing a null check.
-            IsHotProperty = SharedHolderB20.tsjMlQ3dj((string)LookupResource(11994), SharedHolderA89.tsjMlQ3dj(typeof(bool).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata((object)false), SharedHolderB20.Instance);
+            IsHotProperty = SharedHolderB20.tsjMlQ3dj((string)LookupResource(11994), SharedHolderA89.tsjMlQ3dj(typeof(bool).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(RecommendButton).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata(false), SharedHolderB20.Instance);
         }
 
         internal static void InitializeResources()

@@ -24,28 +24,28 @@ namespace AlnoTra.Controls
         {
             get => (bool)SharedHolderB14.tsjMlQ3dj(this, ShowShadowProperty, SharedHolderB14.Instance);
 
-            set => SlotHolder134.tsjMlQ3dj(this, ShowShadowProperty, (object)value, SlotHolder134.Instance);
+            set => SlotHolder134.tsjMlQ3dj(this, ShowShadowProperty, value, SlotHolder134.Instance);
         }
 
         public CornerRadius CornerRadius
         {
             get => (CornerRadius)SharedHolderB14.tsjMlQ3dj(this, CornerRadiusProperty, SharedHolderB14.Instance);
 
-            set => SlotHolder134.tsjMlQ3dj(this, CornerRadiusProperty, (object)value, SlotHolder134.Instance);
+            set => SlotHolder134.tsjMlQ3dj(this, CornerRadiusProperty, value, SlotHolder134.Instance);
         }
 
         public double ShadowOpacity
         {
             get => (double)SharedHolderB14.tsjMlQ3dj(this, ShadowOpacityProperty, SharedHolderB14.Instance);
 
-            set => SlotHolder134.tsjMlQ3dj(this, ShadowOpacityProperty, (object)value, SlotHolder134.Instance);
+            set => SlotHolder134.tsjMlQ3dj(this, ShadowOpacityProperty, value, SlotHolder134.Instance);
         }
 
         public Color ShadowColor
         {
             get => (Color)SharedHolderB14.tsjMlQ3dj(this, ShadowColorProperty, SharedHolderB14.Instance);
 
-            set => SlotHolder134.tsjMlQ3dj(this, ShadowColorProperty, (object)value, SlotHolder134.Instance);
+            set => SlotHolder134.tsjMlQ3dj(this, ShadowColorProperty, value, SlotHolder134.Instance);
         }
 
         /// <summary>
@@ -65,17 +65,17 @@ namespace AlnoTra.Controls
             // setup calls above to have run.
             DefaultColor = (Color)SharedHolderB43.tsjMlQ3dj((string)LookupResource(12328), SharedHolderB43.Instance);
             // ShowShadow defaults to true, so a shadow shows unless it is turned off.
-            ShowShadowProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(12346), SharedHolderA89.tsjMlQ3dj(typeof(bool).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(ShadowBorder).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata((object)true), SharedHolderB20.Instance);
+            ShowShadowProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(12346), SharedHolderA89.tsjMlQ3dj(typeof(bool).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(ShadowBorder).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata(true), SharedHolderB20.Instance);
             // default(CornerRadius) is zero on all four corners, so corners are square until a
             // value is set.
-            CornerRadiusProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(12370), SharedHolderA89.tsjMlQ3dj(typeof(CornerRadius).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(ShadowBorder).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata((object)default(CornerRadius)), SharedHolderB20.Instance);
+            CornerRadiusProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(12370), SharedHolderA89.tsjMlQ3dj(typeof(CornerRadius).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(ShadowBorder).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata(default(CornerRadius)), SharedHolderB20.Instance);
             // ShadowOpacity defaults to 0.1; no coerce or validate callback is given, so values
             // outside 0 to 1 are stored as set.
-            ShadowOpacityProperty = SharedHolderB20.tsjMlQ3dj((string)LookupResource(12398), SharedHolderA89.tsjMlQ3dj(typeof(double).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(ShadowBorder).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata((object)0.1), SharedHolderB20.Instance);
+            ShadowOpacityProperty = SharedHolderB20.tsjMlQ3dj((string)LookupResource(12398), SharedHolderA89.tsjMlQ3dj(typeof(double).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(ShadowBorder).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata(0.1), SharedHolderB20.Instance);
             // ShadowColor's default comes from DefaultColor, so DefaultColor must be assigned
             // first; swapping these lines would register the property with a default taken before
             // that field is set.
-            ShadowColorProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(12428), SharedHolderA89.tsjMlQ3dj(typeof(Color).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(ShadowBorder).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata((object)DefaultColor), SharedHolderB20.Instance);
+            ShadowColorProperty = SharedHolderB20.tsjMlQ3dj(Resources2.StringTable.L3hoFlcqP6(12428), SharedHolderA89.tsjMlQ3dj(typeof(Color).TypeHandle, SharedHolderA89.Instance), SharedHolderA89.tsjMlQ3dj(typeof(ShadowBorder).TypeHandle, SharedHolderA89.Instance), new PropertyMetadata(DefaultColor), SharedHolderB20.Instance);
         }
 
         internal static void InitializeComponents()
