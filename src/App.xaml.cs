@@ -82,11 +82,11 @@ namespace AlnoTra
 
         protected void StartupForUpdate()
         {
-            UpdateDialog win = new UpdateDialog();
+            UpdateDialog updateDialog = new UpdateDialog();
             (this.Resources["Locator"] as ViewModelLocator).UpdateViewModel.State = Enum.UpdaterState.Installing;
-            win.Topmost = true;
-            win.WindowStartupLocation = WindowStartupLocation.CenterScreen;
-            DialogMgr.ShowDialog(win);
+            updateDialog.Topmost = true;
+            updateDialog.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            DialogMgr.ShowDialog(updateDialog);
             LogHelper.WriteLog("Upgrade step 2 is successful!");
         }
 
@@ -110,8 +110,8 @@ namespace AlnoTra
             GAManager.Instance.SendGAReportAsyn(GAction.SysOS, ComputerHelper.GetOSVersionAndBit());
             GAManager.Instance.SendGAReportAsyn(GAction.SysLanguage, ComputerHelper.GetOSLanguage());
             LogHelper.WriteLog("launch window is show.");
-            LaunchView m = new LaunchView();
-            (this.Resources["Locator"] as ViewModelLocator).Launch.LaunchWindow = m;
+            LaunchView launchView = new LaunchView();
+            (this.Resources["Locator"] as ViewModelLocator).Launch.LaunchWindow = launchView;
             if (ProductBoughtHelper.IsBoughtOldVer())
             {
                 MessageDialog.ShowDialog(IO.Swagger.Resources.STR_IOS_PAST_VERSION_UPGRADE, IO.Swagger.Resources.STR_COMMON_TITLE_ALERT, string.Empty, new System.Windows.Media.Imaging.BitmapImage(new Uri(@"pack://application:,,,/" + ThunderSoft.Developer.BitmapSourceHelper.GetAssemblyName(this) + ";component/Resource/alert.ico")));
@@ -121,7 +121,7 @@ namespace AlnoTra
                 LogHelper.WriteLog("Check old version not buy");
             }
             // The launch window is modal, so startup stays here until it closes.
-            m.ShowDialog();
+            launchView.ShowDialog();
         }
 
         /// <summary>

@@ -168,23 +168,16 @@ namespace AlnoTra
         /// <summary>
         /// Drops the cached main, launch, recommend and three tool box view models, so the next
         /// access to those getters builds fresh instances. The update, about and account view
-        /// models stay cached. The null checks do not change the result, since each field ends up
-        /// null either way.
+        /// models stay cached.
         /// </summary>
         public void Clear()
         {
-            if (_mainVM != null)
-                _mainVM = null;
-            if (_launch != null)
-                _launch = null;
-            if (_recommendVM != null)
-                _recommendVM = null;
-            if (_toolBoxVM != null)
-                _toolBoxVM = null;
-            if (_allToolBoxVM != null)
-                _allToolBoxVM = null;
-            if (_aiToolBoxVM != null)
-                _aiToolBoxVM = null;
+            _mainVM = null;
+            _launch = null;
+            _recommendVM = null;
+            _toolBoxVM = null;
+            _allToolBoxVM = null;
+            _aiToolBoxVM = null;
 
         }
     }

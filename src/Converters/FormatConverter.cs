@@ -18,15 +18,15 @@ namespace AlnoTra.Converters
             try
             {
                 if (values is null)
-                    return System.Windows.Data.Binding.DoNothing;
+                    return Binding.DoNothing;
                 // Needs at least one argument plus the format; anything less leaves the target
                 // unchanged.
                 if (values.Length < 2)
-                    return System.Windows.Data.Binding.DoNothing;
+                    return Binding.DoNothing;
                 if (values[0] is null)
-                    return System.Windows.Data.Binding.DoNothing;
+                    return Binding.DoNothing;
                 if (values[1] is null)
-                    return System.Windows.Data.Binding.DoNothing;
+                    return Binding.DoNothing;
                 return string.Format(values.Last().ToString(), values.Take(values.Length - 1).ToArray());
             }
             catch { }

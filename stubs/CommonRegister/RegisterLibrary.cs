@@ -180,7 +180,7 @@ namespace CommonRegister.Utils.Singleton
 {
     public static class SingleInfoProvider
     {
-        public static int GetCurrentApplicationID() => int.Parse(CommonRegister.Tag.Constant.ProductCode1);
+        public static int GetCurrentApplicationID() => int.Parse(Tag.Constant.ProductCode1);
     }
 }
 
